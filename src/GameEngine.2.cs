@@ -387,10 +387,10 @@ public partial class GameEngine : MonoBehaviour
     }
 
     /// <summary>
-    /// CubeOfType covers the whole board and does not exclude power cubes. CubeOfType1 is limited
+    /// IsCubeOfType covers the whole board and does not exclude power cubes. CubeOfType1 is limited
     /// to the window and rejects power cubes too.
     /// </summary>
-    private bool CubeOfType(int xCo, int yCo, int type)
+    private bool IsCubeOfType(int xCo, int yCo, int type)
     {
         if( xCo < 0 || xCo >= row )
         {

@@ -775,6 +775,30 @@ public partial class GameEngine : MonoBehaviour
     }
 
     /// <summary>
+    /// The touch moves while a press is held: the first move that shows a direction starts the drag
+    /// of the pressed row or column, and every move slides it by the offset from the press.
+    /// </summary>
+    public void NotifyCubeDrag(Vector3 position)
+    {
+        if (!_mousePress)
+        {
+            return;
+        }
+        _lastTouchPosition = position;
+        if (!CubeDragging)
+        {
+            _cubeDraggingDirection = CheckDirection(_touchStartPosition, position);
+            if (_cubeDraggingDirection == 0)
+            {
+                return;
+            }
+            CubeDragging = true;
+            StartDragHightlight();
+        }
+        UpdateDraggingCubes(GetDraggedOffsetAmt(_touchStartPosition, position));
+    }
+
+    /// <summary>
     /// Tells whether row r has any cube that can take part in a row drag.
     /// </summary>
     public bool HaveMovableCubeRow(int r)

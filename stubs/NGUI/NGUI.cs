@@ -11,6 +11,7 @@ public class UISprite : MonoBehaviour
 {
     public string spriteName = "";
     public float alpha = 1f;
+    public int depth;
 
     /// <summary>
     /// Snaps the widget to whole pixels. There is no atlas here, so its size stays as it is.

@@ -85,6 +85,11 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
+        public T[] GetComponents<T>()
+        {
+            return components.FindAll(c => c is T && !c.destroyed).ConvertAll(c => (T)(object)c).ToArray();
+        }
+
         public static GameObject Find(string name)
         {
             foreach (GameObject o in Host.objects)

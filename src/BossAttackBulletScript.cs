@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// A boss bullet: flies to its target cube, counted in GameEngine.FlyingBossBullet while in
+/// flight, then hits it and the cube is destroyed.
+/// </summary>
+public class BossAttackBulletScript : MonoBehaviour
+{
+	// World units per second.
+	private const float BULLET_SPEED = 900.0f;
+
+	private GameCube _targetCube;
+
+	public void SetBulletType(int type)
+	{
+		UISprite sprite = GetComponent(typeof(UISprite)) as UISprite;
+		sprite.spriteName = "BossBullet" + type;
+	}
+
+	public void SetTargetCube(GameCube cube)
+	{
+		_targetCube = cube;
+		GameEngine.GetInstance().FlyingBossBullet++;
+	}
+
+	void Update()
+	{
+		if (_targetCube == null)
+		{
+			return;
+		}
+		Vector3 way = _targetCube.transform.position - transform.position;
+		float step = BULLET_SPEED * Time.deltaTime;
+		if (way.magnitude > step)
+		{
+			transform.position = transform.position + way.normalized * step;
+			return;
+		}
+		GameEngine.GetInstance().FlyingBossBullet--;
+		if (!_targetCube.IsDestroying())
+		{
+			_targetCube.DestroyMeNormal(0);
+		}
+		_targetCube = null;
+		Destroy(gameObject);
+	}
+}
