@@ -15,6 +15,19 @@ public abstract class SceneTest
     {
         Host.Reset();
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt"));
+        // No page leaves this machine: a closed local port unless a test starts a server.
+        Environment.SetEnvironmentVariable("WWW_HOST", "http://127.0.0.1:9");
+    }
+
+    /// <summary>
+    /// The start's scene, after its first frame (every script started, the board filled).
+    /// </summary>
+    protected static GameEngine BuildGame()
+    {
+        UserManager.GetInstance().Stage = 1;
+        GameScene.Build();
+        Host.RunFrame(0.1f);
+        return GameEngine.GetInstance();
     }
 
     protected static void RunSeconds(float seconds, float frame = 0.1f)

@@ -1,0 +1,283 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class BoardTests : SceneTest
+{
+    readonly GameEngine engine;
+
+    public BoardTests()
+    {
+        Screen.SetResolution(640, 1136, true);
+        engine = BuildGame();
+        // Every cell a type of its own, so nothing matches until a test says so.
+        for (int x = 0; x < engine.row; x++)
+        {
+            for (int y = 0; y < engine.colum; y++)
+            {
+                Put(x, y, 200 + x * engine.colum + y);
+            }
+        }
+    }
+
+    void Put(int x, int y, int type)
+    {
+        engine.CubeAtPosition(x, y, type, engine.GetCubeScriptWithTarget(x, y).gameObject);
+    }
+
+    int Type(int x, int y)
+    {
+        GameCube cube = engine.GetCubeScriptWithTarget(x, y);
+        return cube == null ? 0 : cube.CubeType;
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Host.RunFrame(0.05f);
+        }
+    }
+
+    void Drag(int x, int y, float dx)
+    {
+        Vector3 start = engine.GetCubePosition(x, y);
+        engine.NotifyCubePress(x, y, engine.GetCubeScriptWithTarget(x, y), start);
+        engine.NotifyCubeDrag(start + new Vector3(dx, 0, 0));
+    }
+
+    void Empty(int x, int y)
+    {
+        engine.GetCubeScriptWithTarget(x, y).DestroyMeNormal(0);
+    }
+
+    T Field<T>(string name)
+    {
+        return (T)typeof(GameEngine).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(engine);
+    }
+
+    void MatchOnShiftOfRow4()
+    {
+        Put(3, 4, 1);
+        Put(5, 4, 1);
+        Put(4, 3, 1);
+    }
+
+    [Fact]
+    public void ADragThatMatchesCommitsTheShiftAndSpendsAMove()
+    {
+        MatchOnShiftOfRow4();
+        GameCube trapped = engine.GetCubeScriptWithTarget(0, 0);
+        trapped.Trapped = true;
+        trapped.TrappedMax = 2;
+        GameHint.GetInstance().Show(new int[] { 0, 1, 0, 2 });
+        int last = Type(4, 6);
+
+        Drag(4, 3, engine.tileWidth);
+        Assert.Equal(1f, engine.GetCubeScriptWithTarget(3, 4).highlightMark.alpha);
+        engine.NotifyCubeRelease(4, 3);
+        Frames(20);
+
+        Assert.Equal(1, Type(4, 4));
+        Assert.Equal(last, Type(4, 0));
+        Assert.Equal(engine.GetCubePosition(4, 4), engine.GetCubeScriptWithTarget(4, 4).transform.localPosition);
+        Assert.Equal(StageManager.DEFAULT_STAGE_MOVES - 1, StageManager.GetInstance().StageMoves);
+        Assert.Equal(2, trapped.TrappedNum);
+        Assert.Equal(0f, GameHint.GetInstance().fromMark.alpha);
+        Assert.Equal(0f, engine.GetCubeScriptWithTarget(3, 4).highlightMark.alpha);
+    }
+
+    [Fact]
+    public void ADragThatMakesNoMatchSlidesBackAndCostsNoMove()
+    {
+        int pressed = Type(4, 3);
+        Drag(4, 3, engine.tileWidth);
+        engine.NotifyCubeRelease(4, 3);
+        Assert.True(engine.CubeReverting);
+        Frames(40);
+
+        Assert.False(engine.CubeReverting);
+        Assert.Equal(pressed, Type(4, 3));
+        Assert.Equal(engine.GetCubePosition(4, 3), engine.GetCubeScriptWithTarget(4, 3).transform.localPosition);
+        Assert.Equal(StageManager.DEFAULT_STAGE_MOVES, StageManager.GetInstance().StageMoves);
+    }
+
+    [Fact]
+    public void ARowWithAFrameBorderOnlyShakes()
+    {
+        MatchOnShiftOfRow4();
+        int[,] border = StageData.GetInstance().DataBorder;
+        border[4, 2] = StageManager.BORDER_RIGHT_1;
+        try
+        {
+            Drag(4, 3, engine.tileWidth);
+            engine.NotifyCubeRelease(4, 3);
+            Frames(40);
+        }
+        finally
+        {
+            border[4, 2] = 0;
+        }
+        Assert.Equal(1, Type(4, 3));
+        Assert.Equal(StageManager.DEFAULT_STAGE_MOVES, StageManager.GetInstance().StageMoves);
+    }
+
+    [Fact]
+    public void APressIsRefusedWhileRevertingWithNoMovesOrOutsideTheWindow()
+    {
+        Drag(4, 3, engine.tileWidth);
+        engine.NotifyCubeRelease(4, 3);
+        Drag(2, 2, engine.tileWidth);
+        Assert.False(engine.CubeDragging);
+        Frames(40);
+
+        engine.NotifyCubePress(engine.row, 2, null, Vector3.zero);
+        engine.NotifyCubeDrag(new Vector3(engine.tileWidth, 0, 0));
+        Assert.False(engine.CubeDragging);
+
+        StageManager.GetInstance().StageMoves = 0;
+        Drag(2, 2, engine.tileWidth);
+        Assert.False(engine.CubeDragging);
+        Assert.True(StageManager.GetInstance().IsPendingCheckLose());
+    }
+
+    [Fact]
+    public void TheMoveCheckFindsTheOneShiftThatMatchesAndTheHintGlidesAlongIt()
+    {
+        Put(3, 4, 1);
+        Put(5, 4, 1);
+        Put(4, 1, 1);
+        Frames(12);
+
+        engine.ShowHintDrag();
+        Assert.Equal("Cube1Gather", engine.hintDragSprite.spriteName);
+        Assert.Equal(engine.GetCubePosition(4, 1), engine.hintDragSprite.transform.localPosition);
+        Frames(40);
+        Assert.Equal(engine.GetCubePosition(4, 4), engine.hintDragSprite.transform.localPosition);
+        engine.HideHintDrag();
+        Assert.Equal(0f, engine.hintDragSprite.alpha);
+    }
+
+    [Fact]
+    public void AComboShowsItsBannerWhilePlayingAndTheBannerGoes()
+    {
+        FieldInfo combo = typeof(GameEngine).GetField("matchCombo", BindingFlags.NonPublic | BindingFlags.Instance);
+        combo.SetValue(engine, 3);
+        engine.GamePause();
+        engine.ShowComboText();
+        Assert.Equal(0, engine._powerPanel.transform.childCount);
+
+        engine.GameResume();
+        engine.ShowComboText();
+        Assert.Equal(0, combo.GetValue(engine));
+        Assert.Equal(2, engine._powerPanel.transform.childCount);
+        Assert.Equal("ComboTextGreat", engine._powerPanel.transform.GetChild(1).GetComponent<SpriteUpInDownOut1>().SpriteName);
+        Frames(10);
+        Assert.Equal("ComboTextGreat", engine._powerPanel.transform.GetChild(1).GetComponent<UISprite>().spriteName);
+        Frames(40);
+        Assert.Equal(0, engine._powerPanel.transform.childCount);
+    }
+
+    [Fact]
+    public void TheBossAttacksOnItsTurnAndItsBulletsDestroyFruits()
+    {
+        for (int y = 0; y < engine.colum; y++)
+        {
+            Put(2, y, 1 + y % GameCube.FRUIT_TYPES);
+        }
+        StageManager.GetInstance().StageMode = StageManager.STAGE_MODE_BOSS;
+        BossManager.GetInstance().UpdateAttackCounter();
+        BossManager.GetInstance().UpdateAttackCounter();
+        Assert.False(engine.BossAtttacking);
+        BossManager.GetInstance().UpdateAttackCounter();
+        Assert.Equal(2, engine.FlyingBossBullet);
+        Assert.True(BossManager.GetInstance().Attacking);
+
+        Frames(40);
+        Assert.False(BossManager.GetInstance().Attacking);
+        int left = 0;
+        for (int y = 0; y < engine.colum; y++)
+        {
+            left += engine.HaveCubeWithTarget(2, y) ? 1 : 0;
+        }
+        Assert.Equal(engine.colum - 2, left);
+    }
+
+    [Fact]
+    public void AnUnmaskedCubeFallsUntilAFilledCellAFixedCubeOrAWall()
+    {
+        Put(2, 3, GameCube.FIXED);
+        StageData.GetInstance().DataBorder[3, 5] = StageManager.BLOCK_WALL;
+        try
+        {
+            foreach (int y in new int[] { 1, 3, 5 })
+            {
+                for (int x = y == 3 ? 3 : 2; x <= 4; x++)
+                {
+                    Empty(x, y);
+                }
+            }
+            Frames(2);
+            foreach (int y in new int[] { 1, 3, 5 })
+            {
+                engine.NotifyCubeNMusked(5, y, engine.GetCubeScriptWithTarget(5, y));
+            }
+            Frames(20);
+        }
+        finally
+        {
+            StageData.GetInstance().DataBorder[3, 5] = 0;
+        }
+        Assert.Equal(200 + 5 * 7 + 1, Type(2, 1));
+        Assert.Equal(200 + 5 * 7 + 3, Type(3, 3));
+        Assert.Equal(200 + 5 * 7 + 5, Type(4, 5));
+        Assert.False(engine.HaveCubeWithTarget(5, 1));
+        Assert.Equal(engine.GetCubePosition(2, 1), engine.GetCubeScriptWithTarget(2, 1).transform.localPosition);
+    }
+
+    [Fact]
+    public void AnArrowMoveLetsCubesFallAndRunsSlideIntoAnEmptyLine()
+    {
+        for (int x = 2; x <= 4; x++)
+        {
+            Empty(x, 1);
+        }
+        Frames(2);
+        engine.NotifyCubeArrowMoveFinish(2, 1, null);
+        Frames(30);
+        Assert.Equal(200 + 5 * 7 + 1, Type(2, 1));
+        Assert.Equal(200 + 8 * 7 + 1, Type(5, 1));
+        Assert.False(engine.HaveCubeWithTarget(6, 1));
+
+        for (int x = 0; x < engine.row; x++)
+        {
+            Empty(x, 0);
+        }
+        Frames(2);
+        Assert.True(engine.CheckMoveLeft());
+        Assert.Equal(200 + 2, Type(0, 1));
+        Assert.False(engine.HaveCubeWithTarget(0, engine.colum - 1));
+    }
+
+    [Fact]
+    public void EliminationRemovesFocusedCubesOneACallAndTheirBulletsMakeThePower()
+    {
+        GameCube clicked = engine.GetCubeScriptWithTarget(2, 3);
+        engine.GetCubeScriptWithTarget(2, 2).Focus = true;
+        clicked.Focus = true;
+        engine.GetCubeScriptWithTarget(2, 4).Focus = true;
+
+        int calls = 0;
+        while (engine.DoEliminationOneCube(GameCube.POWER_ROW, clicked))
+        {
+            calls++;
+        }
+        Assert.Equal(3, calls);
+        Assert.True(clicked.PowerToBeFlag);
+        Frames(20);
+        Assert.Equal(GameCube.POWER_ROW, Type(2, 3));
+        Assert.False(clicked.PowerToBeFlag);
+        Assert.False(engine.HaveCubeWithTarget(2, 2));
+        Assert.False(engine.HaveCubeWithTarget(2, 4));
+    }
+}
