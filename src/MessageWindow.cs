@@ -1337,6 +1337,7 @@ public class MessageWindow : MonoBehaviour {
 				7, 2,
 				7, 3
 			});
+			SetStageTrained(251);
 		}
 		else {
 			// A banner that is already up is kept as it is. Without this check, a second call
@@ -1834,7 +1835,7 @@ public class MessageWindow : MonoBehaviour {
 		_lifePurchaseWindow = (GameObject) Instantiate(lifePurchaseWindowPrefab);
 		_lifePurchaseWindow.transform.parent = transform;
 		_lifePurchaseWindow.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-		_lifePurchaseWindow.transform.localPosition = new Vector3(0.0f, MESSAGE_WINDOW_Z_ORDER_PURCHASE_LIFE);
+		_lifePurchaseWindow.transform.localPosition = new Vector3(0.0f, 1136.0f, MESSAGE_WINDOW_Z_ORDER_PURCHASE_LIFE);
 		
 		_type = MESSAGE_WINDOW_PRUCHASE_CORNS;
 
