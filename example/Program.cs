@@ -248,6 +248,8 @@ public static class Program
         for (float t = 0; t < seconds - 1e-4f; t += FRAME)
         {
             Host.RunFrame(FRAME);
+            // Frames take their time, as the engine's do, so that pages fetched meanwhile arrive.
+            System.Threading.Thread.Sleep(TimeSpan.FromSeconds(FRAME));
         }
     }
 }

@@ -353,9 +353,6 @@ public class AdBannerManager : MonoBehaviour
 		Debug.Log("@@@@@@@@@@@@@@@@@@@@@@@@@@@@  InterstitialAD  enter");
 		if (IsServerQQAds())
 		{
-		}
-		else
-		{
 			activity.Call("loadQQInterstitial");
 		}
 	}
@@ -497,9 +494,6 @@ public class AdBannerManager : MonoBehaviour
 		yield return new WaitForSeconds(6);
 		
 		if (IsServerQQAds())
-		{
-		}
-		else
 		{
 			activity.Call("loadQQInterstitial");
 		}
