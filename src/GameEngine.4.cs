@@ -18,6 +18,8 @@ public partial class GameEngine : MonoBehaviour
     private const int PENDING_CHECK_FRAMES = 10;
     private const float HINT_IDLE_SECONDS = 5f;
     private const float VIEW_WINDOW_MOVE_TIME = 0.5f;
+    // The alpha of a cube covered during a training step.
+    private const float COVERED_ALPHA = 0.3f;
 
     private static GameEngine _instance;
 
@@ -479,8 +481,6 @@ public partial class GameEngine : MonoBehaviour
         }
         _trainingPending = true;
     }
-
-    private const float COVERED_ALPHA = 0.3f;
 
     public void UnCoverAllCubes()
     {
