@@ -65,11 +65,13 @@ public static class Program
             Input(words);
             PrintBoard();
             PrintWindows();
+            PrintBoardSprites();
         }
         RunSeconds(3f);
         Debug.Log("== End");
         PrintBoard();
         PrintWindows();
+        PrintBoardSprites();
     }
 
     static float CellPixels()
@@ -186,6 +188,30 @@ public static class Program
                 }
             }
             Debug.Log(line);
+        }
+    }
+
+    /// <summary>
+    /// What shows over the board: the gliding hint sprite and the combo banners.
+    /// </summary>
+    static void PrintBoardSprites()
+    {
+        GameEngine engine = GameEngine.GetInstance();
+        UISprite hint = engine.hintDragSprite;
+        if (hint.alpha > 0)
+        {
+            Vector3 p = hint.transform.localPosition;
+            Debug.Log("hint " + hint.spriteName + " at row " + ((p.y - engine.tileHeight / 2) / engine.tileHeight).ToString("0.0", CultureInfo.InvariantCulture)
+                + ", column " + ((p.x - engine.tileWidth / 2) / engine.tileWidth).ToString("0.0", CultureInfo.InvariantCulture));
+        }
+        Transform panel = engine._powerPanel.transform;
+        for (int i = 0; i < panel.childCount; i++)
+        {
+            SpriteUpInDownOut1 banner = panel.GetChild(i).GetComponent<SpriteUpInDownOut1>();
+            if (banner != null)
+            {
+                Debug.Log("combo banner " + banner.SpriteName);
+            }
         }
     }
 

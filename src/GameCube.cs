@@ -114,8 +114,9 @@ public class GameCube : MonoBehaviour
 	public void HideHighlight() { highlightMark.alpha = 0.0f; }
 
 	/// <summary>
-	/// Moves the cube to the centre of its cell over the next frames; on arrival it takes its cell
-	/// in the board arrays.
+	/// Moves the cube to the centre of its cell over the next frames. The cubes of a committed line
+	/// arrive at different frames, so from its first frame on its way a cube holds its new cell in
+	/// the board arrays, and on arrival it takes its place there.
 	/// </summary>
 	public void StartMove(float speed)
 	{
@@ -142,6 +143,7 @@ public class GameCube : MonoBehaviour
 		{
 			return;
 		}
+		GameEngine.GetInstance().SetCubeCell(_x, _y, _type, gameObject);
 		Vector3 target = GameEngine.GetInstance().GetCubePosition(_x, _y);
 		Vector3 way = target - transform.localPosition;
 		float step = _speed * Time.deltaTime;

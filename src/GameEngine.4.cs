@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -47,6 +48,7 @@ public partial class GameEngine : MonoBehaviour
     // the drag
     private int _pressedCubeX;
     private int _pressedCubeY;
+    private GameCube _pressedCubeScript;
     private int _cubeDraggingDirection;
     private float _cubeDraggingOffsetAmt;
     private int _cubeDraggingOfferBlocks;
@@ -71,6 +73,7 @@ public partial class GameEngine : MonoBehaviour
     private bool _switching;
     private bool _viewWindowMoving;
     private bool _trainingPending;
+    private bool _pendingStageTargetBanner;
     public bool DestroyingCubes;
     private bool destroyingCubesFlag;
     private DateTime destroyingTime;
@@ -114,7 +117,8 @@ public partial class GameEngine : MonoBehaviour
 
     /// <summary>
     /// Makes the board playable: the stage of UserManager is loaded, and every cell that is not a
-    /// wall gets a cube of a random base fruit.
+    /// wall gets a cube of a random base fruit that makes no run of three with the two cubes below
+    /// it or the two to its left. The stage's banner shows on the first frame.
     /// </summary>
     void Start()
     {
@@ -136,7 +140,13 @@ public partial class GameEngine : MonoBehaviour
                 GameObject cube = (GameObject)Instantiate(cubePrefab);
                 cube.transform.parent = _gamePanel.transform;
                 cube.transform.localScale = new Vector3(1, 1, 1);
-                CubeAtPosition(x, y, UnityEngine.Random.Range(1, GameCube.FRUIT_TYPES + 1), cube);
+                int type;
+                do
+                {
+                    type = UnityEngine.Random.Range(1, GameCube.FRUIT_TYPES + 1);
+                }
+                while ((IsCubeOfType(x - 1, y, type) && IsCubeOfType(x - 2, y, type)) || (IsCubeOfType(x, y - 1, type) && IsCubeOfType(x, y - 2, type)));
+                CubeAtPosition(x, y, type, cube);
             }
         }
         _gameReiniting = false;
@@ -146,13 +156,35 @@ public partial class GameEngine : MonoBehaviour
         lastMatchTime = DateTime.Now;
         _pendingCheckIfCanSwitch = true;
         _pendingCheckFrameIndex = 0;
+        _pendingStageTargetBanner = true;
     }
 
     void Update()
     {
+        if (_pendingStageTargetBanner)
+        {
+            _pendingStageTargetBanner = false;
+            MessageWindow.GetInstance().ShowStageTargetBanner();
+        }
         if (CubeReverting)
         {
             UpdateCubeReverting();
+        }
+        // The cascade of a commit: once the cubes have stopped and the empty cells are filled, the
+        // runs are eliminated; when none is left, the move check runs again.
+        if (_checkFruitsMovingFlag && !_pendingCheckEmpty && !HaveMovingCubes())
+        {
+            _checkFruitsMovingFlag = false;
+            if (!EliminateRuns())
+            {
+                _pendingCheckIfCanSwitch = true;
+                _pendingCheckFrameIndex = 0;
+            }
+        }
+        if (_pendingGameLose && !_loseAnimingFlag && !_checkFruitsMovingFlag && !HaveMovingCubes())
+        {
+            _loseAnimingFlag = true;
+            MessageWindow.GetInstance().ShowOutMovesWindow();
         }
         if (_pendingCheckEmpty && ++_pendingCheckEmptyFrameIndex > PENDING_CHECK_FRAMES)
         {
@@ -176,6 +208,54 @@ public partial class GameEngine : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Eliminates the connected group of each run of three or more in the window, each a step of
+    /// the chain. A group big enough leaves the pressed cube, or else the run's first cube, to
+    /// become a power cube. Returns false when there was no run.
+    /// </summary>
+    private bool EliminateRuns()
+    {
+        bool eliminated = false;
+        for (int x = _currentWindowStartRow; x < _currentWindowStartRow + 9; x++)
+        {
+            for (int y = 0; y < colum; y++)
+            {
+                GameCube cubeScript = cubesScriptReflection[x, y];
+                // Cubes of a group eliminated in this pass are still in their cells.
+                if (!CubeOfType1(x, y, _data[x, y]) || cubeScript.IsDestroying() || cubeScript.PowerToBeFlag || !CheckIfCanSwitchSingle(x, y, _data[x, y]))
+                {
+                    continue;
+                }
+                ClearSelection();
+                int blocksNum = CheckCanEliminate(x, y, _data[x, y]);
+                DestroyingCubes = true;
+                destroyingCubesFlag = true;
+                DoElimination(blocksNum, _pressedCubeScript != null && _pressedCubeScript.Focus ? _pressedCubeScript : cubeScript);
+                matchCombo++;
+                ShowComboText();
+                eliminated = true;
+            }
+        }
+        return eliminated;
+    }
+
+    /// <summary>
+    /// Started by DoElimination: once the destroyed cubes are gone the board is released, the
+    /// cubes above fall into the empty cells and the runs are looked for again.
+    /// </summary>
+    private IEnumerator DestroyingCubesStopCo()
+    {
+        while (allCubes.Exists(cube => (cube.GetComponent(typeof(GameCube)) as GameCube).IsDestroying()))
+        {
+            yield return null;
+        }
+        DestroyingCubes = false;
+        destroyingCubesFlag = false;
+        _pendingCheckEmpty = true;
+        _pendingCheckEmptyFrameIndex = 0;
+        _checkFruitsMovingFlag = true;
+    }
+
     private void PrintDebugMessage(string message)
     {
         Debug.Log(message);
@@ -195,10 +275,7 @@ public partial class GameEngine : MonoBehaviour
     public void CubeAtPosition(int x, int y, int type, GameObject cube)
     {
         GameCube cubeScript = cube.GetComponent(typeof(GameCube)) as GameCube;
-        _data[x, y] = type;
-        _cubeData[x, y] = cube;
-        cubesScriptReflection[x, y] = cubeScript;
-        cubesTypeReflection[x, y] = type;
+        SetCubeCell(x, y, type, cube);
         if (!allCubes.Contains(cube))
         {
             allCubes.Add(cube);
@@ -206,6 +283,17 @@ public partial class GameEngine : MonoBehaviour
         cubeScript.CubeType = type;
         cubeScript.SetGameCoordinate(x, y);
         cube.transform.localPosition = GetCubePosition(x, y);
+    }
+
+    /// <summary>
+    /// Writes a cube into cell (x, y) of the board arrays, the cell it stands in or moves to.
+    /// </summary>
+    public void SetCubeCell(int x, int y, int type, GameObject cube)
+    {
+        _data[x, y] = type;
+        _cubeData[x, y] = cube;
+        cubesScriptReflection[x, y] = cube.GetComponent(typeof(GameCube)) as GameCube;
+        cubesTypeReflection[x, y] = type;
     }
 
     /// <summary>
@@ -234,10 +322,7 @@ public partial class GameEngine : MonoBehaviour
         _cubeData[fromX, fromY] = null;
         cubesScriptReflection[fromX, fromY] = null;
         cubesTypeReflection[fromX, fromY] = 0;
-        _data[toX, toY] = type;
-        _cubeData[toX, toY] = cube;
-        cubesScriptReflection[toX, toY] = cubeScript;
-        cubesTypeReflection[toX, toY] = type;
+        SetCubeCell(toX, toY, type, cube);
         cubeScript.SetGameCoordinate(toX, toY);
     }
 

@@ -270,6 +270,7 @@ public partial class GameEngine : MonoBehaviour
             }
             MessageWindow.GetInstance().CloseTrainingBanner();
             GameHint.GetInstance().Hide();
+            HideHintDrag();
         }
         else
         {
@@ -667,6 +668,7 @@ public partial class GameEngine : MonoBehaviour
 
         _pressedCubeX = xCo;
         _pressedCubeY = yCo;
+        _pressedCubeScript = cubeS;
 
         // Every early return below leaves _mousePress false, so no drag can begin from a refused
         // press.

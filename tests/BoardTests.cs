@@ -64,27 +64,87 @@ public class BoardTests : SceneTest
     }
 
     [Fact]
-    public void ADragThatMatchesCommitsTheShiftAndSpendsAMove()
+    public void ADragThatMatchesCommitsTheShiftSpendsAMoveAndTheRunGoesUnderTheCubesAbove()
     {
-        MatchOnShiftOfRow4();
         GameCube trapped = engine.GetCubeScriptWithTarget(0, 0);
         trapped.Trapped = true;
         trapped.TrappedMax = 2;
         GameHint.GetInstance().Show(new int[] { 0, 1, 0, 2 });
-        int last = Type(4, 6);
+        // A cube that wraps round to the row's start, and arrives after the others, makes the run.
+        int pressed = Type(4, 3);
+        int wrapping = Type(4, 5);
+        Put(3, 0, wrapping);
+        Put(5, 0, wrapping);
 
-        Drag(4, 3, engine.tileWidth);
-        Assert.Equal(1f, engine.GetCubeScriptWithTarget(3, 4).highlightMark.alpha);
+        Drag(4, 3, engine.tileWidth * 2);
+        Assert.Equal(1f, engine.GetCubeScriptWithTarget(3, 0).highlightMark.alpha);
         engine.NotifyCubeRelease(4, 3);
-        Frames(20);
+        Assert.Equal(0f, engine.GetCubeScriptWithTarget(3, 0).highlightMark.alpha);
+        Frames(40);
 
-        Assert.Equal(1, Type(4, 4));
-        Assert.Equal(last, Type(4, 0));
-        Assert.Equal(engine.GetCubePosition(4, 4), engine.GetCubeScriptWithTarget(4, 4).transform.localPosition);
+        Assert.Equal(pressed, Type(4, 5));
+        for (int x = 3; x <= 5; x++)
+        {
+            Assert.Equal(200 + (x + 3) * engine.colum, Type(x, 0));
+            Assert.False(engine.HaveCubeWithTarget(x + 3, 0));
+        }
+        Assert.Equal(engine.GetCubePosition(4, 5), engine.GetCubeScriptWithTarget(4, 5).transform.localPosition);
         Assert.Equal(StageManager.DEFAULT_STAGE_MOVES - 1, StageManager.GetInstance().StageMoves);
         Assert.Equal(2, trapped.TrappedNum);
         Assert.Equal(0f, GameHint.GetInstance().fromMark.alpha);
-        Assert.Equal(0f, engine.GetCubeScriptWithTarget(3, 4).highlightMark.alpha);
+    }
+
+    [Fact]
+    public void TheStartBoardHoldsNoRunOfThree()
+    {
+        Host.Reset();
+        GameEngine start = BuildGame();
+        for (int x = 0; x < start.row; x++)
+        {
+            for (int y = 0; y < start.colum; y++)
+            {
+                int type = start.GetCubeScriptWithTarget(x, y).CubeType;
+                Assert.False(x >= 2 && start.GetCubeScriptWithTarget(x - 1, y).CubeType == type && start.GetCubeScriptWithTarget(x - 2, y).CubeType == type);
+                Assert.False(y >= 2 && start.GetCubeScriptWithTarget(x, y - 1).CubeType == type && start.GetCubeScriptWithTarget(x, y - 2).CubeType == type);
+            }
+        }
+    }
+
+    [Fact]
+    public void CubesFallingIntoARunMakeASecondEliminationAndItsComboBanner()
+    {
+        MatchOnShiftOfRow4();
+        Put(6, 4, 2);
+        Put(3, 3, 2);
+        Put(3, 5, 2);
+        Drag(4, 3, engine.tileWidth);
+        engine.NotifyCubeRelease(4, 3);
+        Frames(40);
+
+        Assert.Equal("ComboTextGood", engine._powerPanel.transform.GetChild(1).GetComponent<SpriteUpInDownOut1>().SpriteName);
+        foreach (int y in new int[] { 3, 4, 5 })
+        {
+            Assert.NotEqual(2, Type(3, y));
+        }
+        Assert.Equal(200 + 5 * engine.colum + 3, Type(4, 3));
+    }
+
+    [Fact]
+    public void AGroupOfFiveFromStageTwoLeavesThePressedCubeAsAPowerCube()
+    {
+        UserManager.GetInstance().Stage = 2;
+        MatchOnShiftOfRow4();
+        Put(2, 4, 1);
+        Put(6, 4, 1);
+        GameCube pressed = engine.GetCubeScriptWithTarget(4, 3);
+        Drag(4, 3, engine.tileWidth);
+        engine.NotifyCubeRelease(4, 3);
+        Frames(40);
+
+        Assert.Same(pressed, engine.GetCubeScriptWithTarget(2, 4));
+        Assert.Contains(pressed.CubeType, new int[] { GameCube.POWER_ROW, GameCube.POWER_COLUM });
+        Assert.Equal(200 + 7 * engine.colum + 4, Type(3, 4));
+        Assert.False(engine.HaveCubeWithTarget(5, 4));
     }
 
     [Fact]
@@ -123,7 +183,7 @@ public class BoardTests : SceneTest
     }
 
     [Fact]
-    public void APressIsRefusedWhileRevertingWithNoMovesOrOutsideTheWindow()
+    public void APressIsRefusedWhileRevertingWithNoMovesOrOutsideTheWindowAndTheLoseShowsTheOutOfMovesOfferOnce()
     {
         Drag(4, 3, engine.tileWidth);
         engine.NotifyCubeRelease(4, 3);
@@ -139,6 +199,11 @@ public class BoardTests : SceneTest
         Drag(2, 2, engine.tileWidth);
         Assert.False(engine.CubeDragging);
         Assert.True(StageManager.GetInstance().IsPendingCheckLose());
+        Frames(1);
+        Assert.True(MessageWindow.GetInstance().IsShowOutMovesWindow());
+        MessageWindow.GetInstance().CloseOutMovesWindow();
+        Frames(1);
+        Assert.False(MessageWindow.GetInstance().IsShowOutMovesWindow());
     }
 
     [Fact]

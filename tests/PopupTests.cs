@@ -118,11 +118,9 @@ public class PopupTests : SceneTest
     }
 
     [Fact]
-    public void FirstStageTutorialCoversTheBoardAndClosingRunsTheNextStepOnce()
+    public void FirstStageStartsWithItsTutorialCoveringTheBoardAndClosingRunsTheNextStepOnce()
     {
         GameEngine engine = BuildGame();
-        Assert.False(MW.IsStageTrained(1));
-        MW.ShowStageTargetBanner();
         Transform banner = Win("TrainingWindow");
         Assert.Equal(-36f, banner.localPosition.y);
         Assert.Equal("拖动元素匹配三消！", Text(banner, "message"));
@@ -227,6 +225,9 @@ public class PopupTests : SceneTest
     public void StageFailedAndOutOfMovesExcludeEachOtherAndTheFirstFailureHintShowsOnce()
     {
         BuildGame();
+        // The first stage's tutorial and its next step go first.
+        MW.CloseTrainingBanner();
+        MW.CloseTrainingBanner();
         MW.ShowOutMovesWindow();
         MW.StageFailed(true);
         Assert.NotNull(Win("OutMovesWindow"));
