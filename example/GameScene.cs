@@ -7,15 +7,23 @@ using UnityEngine;
 /// </summary>
 public static class GameScene
 {
+    public const string FRIEND_ID = "1001";
+
     public static GameObject Build()
     {
         new GameObject("UIRoot").AddComponent<MyUIRoot>();
         new GameObject("MainView").AddComponent<MainView>();
         new GameObject("GameTopBannerView").AddComponent<GameTopBannerView>().bossCubeTargetAnchor = Child(new GameObject("GameTopBanner"), "BossAnchor");
-        new GameObject("GameBottomBannerView").AddComponent<GameBottomBannerView>();
-        new GameObject("FacebookLeaderboardPannel").AddComponent<FacebookLeaderboardPannel>();
-        new GameObject("FacebookPlayer").AddComponent<FacebookPlayer>()._playerMDefault = new Material(Shader.Find("Unlit/Transparent Colored"));
-        new GameObject("UserProfileImageManager").AddComponent<UserProfileImageManager>();
+        // Boosters 1 to 4 unlock at these stages, with their hints.
+        new GameObject("GameBottomBannerView").AddComponent<GameBottomBannerView>().boostUnlockStages = new int[] { 6, 13, 21, 27 };
+        // Facebook is not rebuilt: this stand-in part gives one friend and that friend's picture.
+        new GameObject("FacebookLeaderboardPannel").AddComponent<FacebookLeaderboardPannel>().friends[FRIEND_ID] = "Ann";
+        Material defaultProfile = new Material(Shader.Find("Unlit/Transparent Colored"));
+        defaultProfile.name = "default profile material";
+        new GameObject("FacebookPlayer").AddComponent<FacebookPlayer>()._playerMDefault = defaultProfile;
+        Texture2D picture = new Texture2D(50, 50);
+        picture.name = "profile picture of " + FRIEND_ID;
+        new GameObject("UserProfileImageManager").AddComponent<UserProfileImageManager>().profiles[FRIEND_ID] = picture;
 
         GameObject engineObject = new GameObject("GameEngine");
         GameObject gamePanel = Child(engineObject, "GamePanel");

@@ -8,10 +8,12 @@ using UnityEngine;
 /// from standard input, and prints what the game's scripts did.
 ///
 /// Options: --screen WIDTHxHEIGHT (default 1080x1920), --stage N (the stage to play, default 1),
-/// --highest-stage N (writes the HighestStage record first).
+/// --mode N (the stage's mode, default 3, gather; 13 is a boss stage), --highest-stage N (writes the
+/// HighestStage record first).
 /// Input, one a line: `press X Y` (touch the cube of row X, column Y), `drag DX DY` (move the touch
 /// by DX, DY screen pixels from the press), `release`, `send OBJECT METHOD [ARGS]` (a button press:
-/// calls the public method on the named object's scripts with int, bool or string arguments),
+/// calls the public method on the named object's scripts with int, bool or string arguments, `null`
+/// for a null one),
 /// `wait SECONDS`. Frames run after each line.
 /// </summary>
 public static class Program
@@ -37,6 +39,10 @@ public static class Program
             {
                 UserManager.GetInstance().Stage = int.Parse(args[i + 1]);
             }
+            else if (args[i] == "--mode")
+            {
+                StageManager.GetInstance().LoadedStageMode = int.Parse(args[i + 1]);
+            }
             else if (args[i] == "--highest-stage")
             {
                 StageManager.HighestStage = int.Parse(args[i + 1]);
@@ -52,6 +58,7 @@ public static class Program
         GameScene.Build();
         RunSeconds(1f);
         PrintBoard();
+        PrintWindows();
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -146,7 +153,8 @@ public static class Program
                 object[] values = new object[parameters.Length];
                 for (int i = 0; i < parameters.Length; i++)
                 {
-                    values[i] = i < given ? Convert.ChangeType(words[3 + i], parameters[i].ParameterType, CultureInfo.InvariantCulture) : parameters[i].DefaultValue;
+                    values[i] = i >= given ? parameters[i].DefaultValue
+                        : words[3 + i] == "null" ? null : Convert.ChangeType(words[3 + i], parameters[i].ParameterType, CultureInfo.InvariantCulture);
                 }
                 method.Invoke(script, values);
                 return;
@@ -177,18 +185,38 @@ public static class Program
         for (int i = 0; i < windows.childCount; i++)
         {
             Transform window = windows.GetChild(i);
-            string line = "window " + window.gameObject.name + " at " + window.localPosition;
-            for (int j = 0; j < window.childCount; j++)
+            string line = "window " + window.gameObject.name + " at " + window.localPosition + Contents(window);
+            StageTargetGatherObj goal = window.GetComponent<StageTargetGatherObj>();
+            if (goal != null)
             {
-                Transform child = window.GetChild(j);
-                UILabel label = child.GetComponent<UILabel>();
-                if (label != null && label.text != "")
-                {
-                    line += " " + child.gameObject.name + "=\"" + label.text.Replace("\n", "\\n") + "\"";
-                }
+                line += goal.bossGoal.activeSelf ? " (boss goal)" : " (gather goal)";
             }
             Debug.Log(line);
         }
+    }
+
+    /// <summary>
+    /// The label texts of a window's children at any depth, and the picture of a texture child.
+    /// </summary>
+    static string Contents(Transform parent)
+    {
+        string line = "";
+        for (int j = 0; j < parent.childCount; j++)
+        {
+            Transform child = parent.GetChild(j);
+            UILabel label = child.GetComponent<UILabel>();
+            if (label != null && label.text != "")
+            {
+                line += " " + child.gameObject.name + "=\"" + label.text.Replace("\n", "\\n") + "\"";
+            }
+            UITexture texture = child.GetComponent<UITexture>();
+            if (texture != null && texture.material != null)
+            {
+                line += " " + child.gameObject.name + "=" + (texture.material.mainTexture != null ? texture.material.mainTexture.name : texture.material.name);
+            }
+            line += Contents(child);
+        }
+        return line;
     }
 
     /// <summary>

@@ -25,8 +25,11 @@ public class BossAttackBulletScript : MonoBehaviour
 
 	void Update()
 	{
+		// A target that left the board before the bullet landed: the bullet is spent.
 		if (_targetCube == null)
 		{
+			GameEngine.GetInstance().FlyingBossBullet--;
+			Destroy(gameObject);
 			return;
 		}
 		Vector3 way = _targetCube.transform.position - transform.position;
@@ -41,7 +44,6 @@ public class BossAttackBulletScript : MonoBehaviour
 		{
 			_targetCube.DestroyMeNormal(0);
 		}
-		_targetCube = null;
 		Destroy(gameObject);
 	}
 }

@@ -22,7 +22,7 @@ public class StageManager
 
 	public const int STAGE_MODE_GATHER = 3;
 	public const int STAGE_MODE_BOSS = 13;
-	// The levels' contents are not part of this code: every stage starts with these.
+	// The levels' contents are not part of this code: every stage starts with these moves.
 	public const int DEFAULT_STAGE_MOVES = 30;
 
 	private const string HIGHEST_STAGE_RECORD = "HighestStageRecord";
@@ -57,13 +57,18 @@ public class StageManager
 	public int StageMode { get; set; }
 
 	/// <summary>
+	/// The mode that LoadStage gives a stage, gather unless the start sets another.
+	/// </summary>
+	public int LoadedStageMode { get; set; } = STAGE_MODE_GATHER;
+
+	/// <summary>
 	/// Loads the stage's layers through StageData and gives it its moves and mode.
 	/// </summary>
 	public void LoadStage(int stage)
 	{
 		StageData.GetInstance().LoadStage(stage);
 		StageMoves = DEFAULT_STAGE_MOVES;
-		StageMode = STAGE_MODE_GATHER;
+		StageMode = LoadedStageMode;
 		_pendingCheckLose = false;
 	}
 

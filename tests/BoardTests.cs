@@ -269,6 +269,24 @@ public class BoardTests : SceneTest
     }
 
     [Fact]
+    public void ABossBulletWhoseTargetIsEliminatedFirstIsSpent()
+    {
+        // The run's cubes are the only fruits, so the boss aims at two of them.
+        MatchOnShiftOfRow4();
+        StageManager.GetInstance().StageMode = StageManager.STAGE_MODE_BOSS;
+        BossManager.GetInstance().UpdateAttackCounter();
+        BossManager.GetInstance().UpdateAttackCounter();
+        Drag(4, 3, engine.tileWidth);
+        engine.NotifyCubeRelease(4, 3);
+        Assert.Equal(2, engine.FlyingBossBullet);
+
+        Frames(40);
+        Assert.False(engine.HaveCubeWithTarget(8, 4));
+        Assert.Equal(0, engine.FlyingBossBullet);
+        Assert.False(BossManager.GetInstance().Attacking);
+    }
+
+    [Fact]
     public void AnUnmaskedCubeFallsUntilAFilledCellAFixedCubeOrAWall()
     {
         Put(2, 3, GameCube.FIXED);
