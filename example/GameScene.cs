@@ -14,7 +14,7 @@ public static class GameScene
         new GameObject("UIRoot").AddComponent<MyUIRoot>();
         new GameObject("MainView").AddComponent<MainView>();
         new GameObject("GameTopBannerView").AddComponent<GameTopBannerView>().bossCubeTargetAnchor = Child(new GameObject("GameTopBanner"), "BossAnchor");
-        // Boosters 1 to 4 unlock at these stages, with their hints.
+        // Boosters 1 to 4 unlock at these stages, with their hints (plain values of this scene).
         new GameObject("GameBottomBannerView").AddComponent<GameBottomBannerView>().boostUnlockStages = new int[] { 6, 13, 21, 27 };
         // Facebook is not rebuilt: this stand-in part gives one friend and that friend's picture.
         new GameObject("FacebookLeaderboardPannel").AddComponent<FacebookLeaderboardPannel>().friends[FRIEND_ID] = "Ann";
