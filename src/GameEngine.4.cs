@@ -221,13 +221,14 @@ public partial class GameEngine : MonoBehaviour
             for (int y = 0; y < colum; y++)
             {
                 GameCube cubeScript = cubesScriptReflection[x, y];
+                int type = _data[x, y];
                 // Cubes of a group eliminated in this pass are still in their cells.
-                if (!CubeOfType1(x, y, _data[x, y]) || cubeScript.IsDestroying() || cubeScript.PowerToBeFlag || !CheckIfCanSwitchSingle(x, y, _data[x, y]))
+                if (!CubeOfType1(x, y, type) || cubeScript.IsDestroying() || cubeScript.PowerToBeFlag || !CheckIfCanSwitchSingle(x, y, type))
                 {
                     continue;
                 }
                 ClearSelection();
-                int blocksNum = CheckCanEliminate(x, y, _data[x, y]);
+                int blocksNum = CheckCanEliminate(x, y, type);
                 DestroyingCubes = true;
                 destroyingCubesFlag = true;
                 DoElimination(blocksNum, _pressedCubeScript != null && _pressedCubeScript.Focus ? _pressedCubeScript : cubeScript);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The banner above the board. bossCubeTargetAnchor is where boss bullets fly to.
+/// The banner above the board. bossCubeTargetAnchor is where boss bullets start from.
 /// </summary>
 public class GameTopBannerView : MonoBehaviour {
 	
