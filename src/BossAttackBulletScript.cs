@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A boss bullet: flies to its target cube, counted in GameEngine.FlyingBossBullet while in
-/// flight, then hits it and the cube is destroyed.
+/// flight, then hits it and the cube is destroyed. Once the last bullet is down, the cubes above
+/// the holes fall.
 /// </summary>
 public class BossAttackBulletScript : MonoBehaviour
 {
@@ -26,23 +27,26 @@ public class BossAttackBulletScript : MonoBehaviour
 	void Update()
 	{
 		// A target that left the board before the bullet landed: the bullet is spent.
-		if (_targetCube == null)
+		if (_targetCube != null)
 		{
-			GameEngine.GetInstance().FlyingBossBullet--;
-			Destroy(gameObject);
-			return;
+			Vector3 way = _targetCube.transform.position - transform.position;
+			float step = BULLET_SPEED * Time.deltaTime;
+			if (way.magnitude > step)
+			{
+				transform.position = transform.position + way.normalized * step;
+				return;
+			}
+			if (!_targetCube.IsDestroying())
+			{
+				_targetCube.DestroyMeNormal(0);
+			}
 		}
-		Vector3 way = _targetCube.transform.position - transform.position;
-		float step = BULLET_SPEED * Time.deltaTime;
-		if (way.magnitude > step)
+		GameEngine engine = GameEngine.GetInstance();
+		engine.FlyingBossBullet--;
+		// After the attack's last bullet the board settles as after an elimination.
+		if (!engine.BossAtttacking)
 		{
-			transform.position = transform.position + way.normalized * step;
-			return;
-		}
-		GameEngine.GetInstance().FlyingBossBullet--;
-		if (!_targetCube.IsDestroying())
-		{
-			_targetCube.DestroyMeNormal(0);
+			engine.StartCoroutine("DestroyingCubesStopCo");
 		}
 		Destroy(gameObject);
 	}

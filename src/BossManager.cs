@@ -13,6 +13,7 @@ public class BossManager
 	private static BossManager _instance;
 	private int _moveCounter;
 	private bool _attacking;
+	private bool _attackPending;
 
 	public static BossManager GetInstance()
 	{
@@ -39,7 +40,7 @@ public class BossManager
 	}
 
 	/// <summary>
-	/// Counts the player's moves on a boss stage; on the boss's turn the boss attacks.
+	/// Counts the player's moves on a boss stage; the boss's turn waits for the move's runs.
 	/// </summary>
 	public void UpdateAttackCounter()
 	{
@@ -50,9 +51,24 @@ public class BossManager
 		_moveCounter++;
 		if (_moveCounter % BOSS_ATTACK_MOVES == 0)
 		{
-			Debug.Log("BossManager attack after move " + _moveCounter);
-			GameEngine.GetInstance().InvokeBossAttack(BOSS_ATTACK_TARGETS, BOSS_BULLET_TYPES);
-			_attacking = GameEngine.GetInstance().BossAtttacking;
+			_attackPending = true;
 		}
+	}
+
+	/// <summary>
+	/// Called by the cascade once the move's runs are being eliminated or gone: on the boss's turn
+	/// the boss fires at no more fruits than the board holds.
+	/// </summary>
+	public void CheckPendingAttack()
+	{
+		if (!_attackPending)
+		{
+			return;
+		}
+		_attackPending = false;
+		Debug.Log("BossManager attack after move " + _moveCounter);
+		GameEngine engine = GameEngine.GetInstance();
+		engine.InvokeBossAttack(System.Math.Min(BOSS_ATTACK_TARGETS, engine.GetFruitNumForBoss()), BOSS_BULLET_TYPES);
+		_attacking = engine.BossAtttacking;
 	}
 }

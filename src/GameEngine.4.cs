@@ -171,11 +171,14 @@ public partial class GameEngine : MonoBehaviour
             UpdateCubeReverting();
         }
         // The cascade of a commit: once the cubes have stopped and the empty cells are filled, the
-        // runs are eliminated; when none is left, the move check runs again.
+        // runs are eliminated and the boss takes its turn; when no run is left, the move check runs
+        // again.
         if (_checkFruitsMovingFlag && !_pendingCheckEmpty && !HaveMovingCubes())
         {
             _checkFruitsMovingFlag = false;
-            if (!EliminateRuns())
+            bool eliminated = EliminateRuns();
+            BossManager.GetInstance().CheckPendingAttack();
+            if (!eliminated)
             {
                 _pendingCheckIfCanSwitch = true;
                 _pendingCheckFrameIndex = 0;
@@ -241,8 +244,9 @@ public partial class GameEngine : MonoBehaviour
     }
 
     /// <summary>
-    /// Started by DoElimination: once the destroyed cubes are gone the board is released, the
-    /// cubes above fall into the empty cells and the runs are looked for again.
+    /// Started by DoElimination and by a boss attack's last bullet: once the destroyed cubes are
+    /// gone the board is released, the cubes above fall into the empty cells and the runs are
+    /// looked for again.
     /// </summary>
     private IEnumerator DestroyingCubesStopCo()
     {
@@ -445,9 +449,9 @@ public partial class GameEngine : MonoBehaviour
     }
 
     /// <summary>
-    /// A random cell of the view window that holds a base fruit.
+    /// The cells of the view window that hold a base fruit not on its way out, as x * colum + y.
     /// </summary>
-    public void GetARandomFruitForBoss(out int x, out int y)
+    private List<int> GetFruitCellsForBoss()
     {
         List<int> cells = new List<int>();
         for (int i = _currentWindowStartRow; i < _currentWindowStartRow + 9; i++)
@@ -460,6 +464,20 @@ public partial class GameEngine : MonoBehaviour
                 }
             }
         }
+        return cells;
+    }
+
+    public int GetFruitNumForBoss()
+    {
+        return GetFruitCellsForBoss().Count;
+    }
+
+    /// <summary>
+    /// A random cell of the view window that holds a base fruit.
+    /// </summary>
+    public void GetARandomFruitForBoss(out int x, out int y)
+    {
+        List<int> cells = GetFruitCellsForBoss();
         int cell = cells[UnityEngine.Random.Range(0, cells.Count)];
         x = cell / colum;
         y = cell % colum;

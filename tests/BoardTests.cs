@@ -243,47 +243,77 @@ public class BoardTests : SceneTest
         Assert.Equal(0, engine._powerPanel.transform.childCount);
     }
 
-    [Fact]
-    public void TheBossAttacksOnItsTurnAndItsBulletsDestroyFruits()
+    void AssertNoCubeOverAnEmptyCell()
     {
         for (int y = 0; y < engine.colum; y++)
         {
-            Put(2, y, 1 + y % GameCube.FRUIT_TYPES);
+            for (int x = 1; x < engine.row; x++)
+            {
+                Assert.False(engine.HaveCubeWithTarget(x, y) && !engine.HaveCubeWithTarget(x - 1, y), "cube over a hole at " + x + "," + y);
+            }
         }
-        StageManager.GetInstance().StageMode = StageManager.STAGE_MODE_BOSS;
-        BossManager.GetInstance().UpdateAttackCounter();
-        BossManager.GetInstance().UpdateAttackCounter();
-        Assert.False(engine.BossAtttacking);
-        BossManager.GetInstance().UpdateAttackCounter();
-        Assert.Equal(2, engine.FlyingBossBullet);
-        Assert.True(BossManager.GetInstance().Attacking);
-
-        Frames(40);
-        Assert.False(BossManager.GetInstance().Attacking);
-        int left = 0;
-        for (int y = 0; y < engine.colum; y++)
-        {
-            left += engine.HaveCubeWithTarget(2, y) ? 1 : 0;
-        }
-        Assert.Equal(engine.colum - 2, left);
     }
 
-    [Fact]
-    public void ABossBulletWhoseTargetIsEliminatedFirstIsSpent()
+    void BossTurnOnTheCommitOfRow4()
     {
-        // The run's cubes are the only fruits, so the boss aims at two of them.
-        MatchOnShiftOfRow4();
         StageManager.GetInstance().StageMode = StageManager.STAGE_MODE_BOSS;
         BossManager.GetInstance().UpdateAttackCounter();
         BossManager.GetInstance().UpdateAttackCounter();
         Drag(4, 3, engine.tileWidth);
         engine.NotifyCubeRelease(4, 3);
-        Assert.Equal(2, engine.FlyingBossBullet);
+        Assert.Equal(0, engine.FlyingBossBullet);
+    }
 
+    [Fact]
+    public void TheBossFiresAfterTheThirdMovesRunAndTheCubesAboveItsHolesFall()
+    {
+        MatchOnShiftOfRow4();
+        Put(1, 0, 2);
+        Put(1, 6, 3);
+        BossTurnOnTheCommitOfRow4();
+        Frames(3);
+        Assert.Equal(2, engine.FlyingBossBullet);
+        Assert.True(BossManager.GetInstance().Attacking);
+
+        Frames(60);
+        Assert.False(BossManager.GetInstance().Attacking);
+        int cubes = 0;
+        for (int x = 0; x < engine.row; x++)
+        {
+            for (int y = 0; y < engine.colum; y++)
+            {
+                Assert.False(Type(x, y) >= 1 && Type(x, y) <= GameCube.FRUIT_TYPES);
+                cubes += engine.HaveCubeWithTarget(x, y) ? 1 : 0;
+            }
+        }
+        Assert.Equal(engine.row * engine.colum - 5, cubes);
+        AssertNoCubeOverAnEmptyCell();
+    }
+
+    [Fact]
+    public void TheBossFiresAtNoMoreFruitsThanTheBoardHolds()
+    {
+        // The run's cubes are the only fruits; once they are on their way out, none is left.
+        MatchOnShiftOfRow4();
+        BossTurnOnTheCommitOfRow4();
         Frames(40);
         Assert.False(engine.HaveCubeWithTarget(8, 4));
         Assert.Equal(0, engine.FlyingBossBullet);
-        Assert.False(BossManager.GetInstance().Attacking);
+    }
+
+    [Fact]
+    public void ABossBulletWhoseTargetIsEliminatedFirstIsSpentAndTheHolesFill()
+    {
+        Put(2, 0, 1);
+        Put(2, 6, 2);
+        engine.InvokeBossAttack(2, 3);
+        Assert.Equal(2, engine.FlyingBossBullet);
+        Empty(2, 0);
+
+        Frames(40);
+        Assert.Equal(0, engine.FlyingBossBullet);
+        Assert.False(engine.HaveCubeWithTarget(8, 0));
+        AssertNoCubeOverAnEmptyCell();
     }
 
     [Fact]
