@@ -43,6 +43,10 @@ public static class Program
             {
                 StageManager.GetInstance().LoadedStageMode = int.Parse(args[i + 1]);
             }
+            else if (args[i] == "--moves")
+            {
+                StageManager.GetInstance().LoadedStageMoves = int.Parse(args[i + 1]);
+            }
             else if (args[i] == "--highest-stage")
             {
                 StageManager.HighestStage = int.Parse(args[i + 1]);

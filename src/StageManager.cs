@@ -62,12 +62,17 @@ public class StageManager
 	public int LoadedStageMode { get; set; } = STAGE_MODE_GATHER;
 
 	/// <summary>
+	/// The moves that LoadStage gives a stage, DEFAULT_STAGE_MOVES unless the start sets others.
+	/// </summary>
+	public int LoadedStageMoves { get; set; } = DEFAULT_STAGE_MOVES;
+
+	/// <summary>
 	/// Loads the stage's layers through StageData and gives it its moves and mode.
 	/// </summary>
 	public void LoadStage(int stage)
 	{
 		StageData.GetInstance().LoadStage(stage);
-		StageMoves = DEFAULT_STAGE_MOVES;
+		StageMoves = LoadedStageMoves;
 		StageMode = LoadedStageMode;
 		_pendingCheckLose = false;
 	}

@@ -4,7 +4,16 @@ using UnityEngine;
 
 public class UILabel : MonoBehaviour
 {
-    public string text = "";
+    private string _text = "";
+
+    /// <summary>
+    /// The label's text; a label given null shows none.
+    /// </summary>
+    public string text
+    {
+        get { return _text; }
+        set { _text = value ?? ""; }
+    }
 }
 
 public class UISprite : MonoBehaviour
