@@ -26,7 +26,7 @@ public class BossAttackBulletScript : MonoBehaviour
 
 	void Update()
 	{
-		// A target that left the board before the bullet landed: the bullet is spent.
+		// The bullet flies to its target and hits it; one whose target left the board first is spent.
 		if (_targetCube != null)
 		{
 			Vector3 way = _targetCube.transform.position - transform.position;
