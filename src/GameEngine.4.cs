@@ -449,7 +449,7 @@ public partial class GameEngine : MonoBehaviour
     }
 
     /// <summary>
-    /// The cells of the view window that hold a base fruit not on its way out, as x * colum + y.
+    /// The cells of the view window that hold a base fruit neither on its way out nor becoming a power cube, as x * colum + y.
     /// </summary>
     private List<int> GetFruitCellsForBoss()
     {
@@ -458,7 +458,8 @@ public partial class GameEngine : MonoBehaviour
         {
             for (int j = 0; j < colum; j++)
             {
-                if (_data[i, j] >= 1 && _data[i, j] <= GameCube.FRUIT_TYPES && !ISDestroying(i, j))
+                GameCube cubeScript = GetCubeScriptWithTarget(i, j);
+                if (_data[i, j] >= 1 && _data[i, j] <= GameCube.FRUIT_TYPES && !ISDestroying(i, j) && (cubeScript == null || !cubeScript.PowerToBeFlag))
                 {
                     cells.Add(i * colum + j);
                 }

@@ -302,6 +302,21 @@ public class BoardTests : SceneTest
     }
 
     [Fact]
+    public void TheBossLeavesTheThirdMovesPowerCubeAlone()
+    {
+        // The group's kept cube is the only fruit not on its way out.
+        UserManager.GetInstance().Stage = 2;
+        MatchOnShiftOfRow4();
+        Put(2, 4, 1);
+        Put(6, 4, 1);
+        GameCube pressed = engine.GetCubeScriptWithTarget(4, 3);
+        BossTurnOnTheCommitOfRow4();
+        Frames(40);
+        Assert.Same(pressed, engine.GetCubeScriptWithTarget(2, 4));
+        Assert.Contains(pressed.CubeType, new int[] { GameCube.POWER_ROW, GameCube.POWER_COLUM });
+    }
+
+    [Fact]
     public void ABossBulletWhoseTargetIsEliminatedFirstIsSpentAndTheHolesFill()
     {
         Put(2, 0, 1);
