@@ -449,7 +449,8 @@ public partial class GameEngine : MonoBehaviour
     }
 
     /// <summary>
-    /// The cells of the view window that hold a base fruit neither on its way out nor becoming a power cube, as x * colum + y.
+    /// The cells of the view window that hold a base fruit neither on its way out nor becoming a
+    /// power cube, as x * colum + y.
     /// </summary>
     private List<int> GetFruitCellsForBoss()
     {
@@ -459,7 +460,7 @@ public partial class GameEngine : MonoBehaviour
             for (int j = 0; j < colum; j++)
             {
                 GameCube cubeScript = GetCubeScriptWithTarget(i, j);
-                if (_data[i, j] >= 1 && _data[i, j] <= GameCube.FRUIT_TYPES && !ISDestroying(i, j) && (cubeScript == null || !cubeScript.PowerToBeFlag))
+                if (_data[i, j] >= 1 && _data[i, j] <= GameCube.FRUIT_TYPES && (cubeScript == null || (!cubeScript.IsDestroying() && !cubeScript.PowerToBeFlag)))
                 {
                     cells.Add(i * colum + j);
                 }

@@ -129,20 +129,33 @@ public class BoardTests : SceneTest
         Assert.Equal(200 + 5 * engine.colum + 3, Type(4, 3));
     }
 
-    [Fact]
-    public void AGroupOfFiveFromStageTwoLeavesThePressedCubeAsAPowerCube()
+    /// <summary>
+    /// From stage 2 on, the shift of row 4 makes a group of five in column 4; returns the pressed cube.
+    /// </summary>
+    GameCube GroupOfFiveOnShiftOfRow4()
     {
         UserManager.GetInstance().Stage = 2;
         MatchOnShiftOfRow4();
         Put(2, 4, 1);
         Put(6, 4, 1);
-        GameCube pressed = engine.GetCubeScriptWithTarget(4, 3);
+        return engine.GetCubeScriptWithTarget(4, 3);
+    }
+
+    void AssertPowerCubeAt(GameCube pressed, int x, int y)
+    {
+        Assert.Same(pressed, engine.GetCubeScriptWithTarget(x, y));
+        Assert.Contains(pressed.CubeType, new int[] { GameCube.POWER_ROW, GameCube.POWER_COLUM });
+    }
+
+    [Fact]
+    public void AGroupOfFiveFromStageTwoLeavesThePressedCubeAsAPowerCube()
+    {
+        GameCube pressed = GroupOfFiveOnShiftOfRow4();
         Drag(4, 3, engine.tileWidth);
         engine.NotifyCubeRelease(4, 3);
         Frames(40);
 
-        Assert.Same(pressed, engine.GetCubeScriptWithTarget(2, 4));
-        Assert.Contains(pressed.CubeType, new int[] { GameCube.POWER_ROW, GameCube.POWER_COLUM });
+        AssertPowerCubeAt(pressed, 2, 4);
         Assert.Equal(200 + 7 * engine.colum + 4, Type(3, 4));
         Assert.False(engine.HaveCubeWithTarget(5, 4));
     }
@@ -305,15 +318,10 @@ public class BoardTests : SceneTest
     public void TheBossLeavesTheThirdMovesPowerCubeAlone()
     {
         // The group's kept cube is the only fruit not on its way out.
-        UserManager.GetInstance().Stage = 2;
-        MatchOnShiftOfRow4();
-        Put(2, 4, 1);
-        Put(6, 4, 1);
-        GameCube pressed = engine.GetCubeScriptWithTarget(4, 3);
+        GameCube pressed = GroupOfFiveOnShiftOfRow4();
         BossTurnOnTheCommitOfRow4();
         Frames(40);
-        Assert.Same(pressed, engine.GetCubeScriptWithTarget(2, 4));
-        Assert.Contains(pressed.CubeType, new int[] { GameCube.POWER_ROW, GameCube.POWER_COLUM });
+        AssertPowerCubeAt(pressed, 2, 4);
     }
 
     [Fact]
