@@ -49,6 +49,6 @@ public class ExpManager
 			++level;
 		if(level > 100)
 			return 1;
-		return (exp * 1.0f - (level - 1) * 100 * (level - 1 + 1) / 2) / (level * 100 * (level + 1) / 2);
+		return (exp * 1.0f - (level - 1) * 100 * (level - 1 + 1) / 2) / (level * 100);
 	}
 }

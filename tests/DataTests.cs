@@ -26,7 +26,8 @@ public class DataTests
     [Fact]
     public void ExpToPercentIsAFractionBelowTheCapAndOneAtIt()
     {
-        Assert.Equal(1f / 3f, ExpManager.ExpToPercent(200), 3);
+        Assert.Equal(0.5f, ExpManager.ExpToPercent(200), 3);
+        Assert.Equal(0.995f, ExpManager.ExpToPercent(299), 3);
         Assert.Equal(1f, ExpManager.ExpToPercent(10000000));
     }
 
