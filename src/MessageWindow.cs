@@ -1669,6 +1669,10 @@ public class MessageWindow : MonoBehaviour {
 	
 	public void CloseFriendAppRequest() {
 		if (_friendAppRequestWindow != null) {
+			UITexture fIcon = _friendAppRequestWindow.transform.Find("FriendProfile-Texture").GetComponent(typeof(UITexture)) as UITexture;
+			if (fIcon.material != FacebookPlayer.GetInstance()._playerMDefault) {
+				Destroy(fIcon.material);
+			}
 			Destroy(_friendAppRequestWindow);
 			_friendAppRequestWindow = null;
 		}
@@ -1713,8 +1717,8 @@ public class MessageWindow : MonoBehaviour {
 		
 		Texture2D tex = UserProfileImageManager.GetInstance().GetProfile(fid);
 		
-		// A cached profile texture gets a fresh unlit material; otherwise the default player
-		// material is shared.
+		// A cached profile texture gets a fresh unlit material, destroyed with the window;
+		// otherwise the default player material is shared.
 		if (tex) {
 			
 			// init the icon
