@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Facebook.Unity;
 
 public partial class GameEngine : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Facebook.MiniJSON;
 public partial class GameEngine : MonoBehaviour
 {
     // Judge if is the most bottom cube

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Facebook.Unity;
 
 /// <summary>
 /// A single scene object owns every pop-up. Each window kind has a prefab and one instance field,
