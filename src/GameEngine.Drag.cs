@@ -10,7 +10,7 @@ public partial class GameEngine : MonoBehaviour
     public void UpdateCubeReverting()
     {
         float speed = CUBE_DRAG_REVERT_MAX_SPEED;
-        bool bRevertComplete = false;
+        bool bCubeMoved = false;
         // Call this every frame while CubeReverting is set. The flag is cleared only on a frame
         // where no cube had to move.
         if (_cubeDraggingDirection == 1)
@@ -65,9 +65,7 @@ public partial class GameEngine : MonoBehaviour
                             cubeScript.transform.localPosition = new Vector3((colum - 1) * tileWidth + tileWidth, cubeScript.transform.localPosition.y, cubeScript.transform.localPosition.z);
                         }
 
-                        // The name reads inverted: true here means a cube still moved this frame,
-                        // so reverting is not finished.
-                        bRevertComplete = true;
+                        bCubeMoved = true;
                     }
                     else
                     {
@@ -99,7 +97,7 @@ public partial class GameEngine : MonoBehaviour
                         {
                             cubeScript.transform.localPosition = new Vector3(0, cubeScript.transform.localPosition.y, cubeScript.transform.localPosition.z);
                         }
-                        bRevertComplete = true;
+                        bCubeMoved = true;
                     }
                 }
             }
@@ -142,7 +140,7 @@ public partial class GameEngine : MonoBehaviour
                         {
                             cubeScript.transform.localPosition = new Vector3(cubeScript.transform.localPosition.x, (row - 1) * tileHeight + tileHeight, cubeScript.transform.localPosition.z);
                         }
-                        bRevertComplete = true;
+                        bCubeMoved = true;
                     }
                     else
                     {
@@ -170,7 +168,7 @@ public partial class GameEngine : MonoBehaviour
                         {
                             cubeScript.transform.localPosition = new Vector3(cubeScript.transform.localPosition.x, 0, cubeScript.transform.localPosition.z);
                         }
-                        bRevertComplete = true;
+                        bCubeMoved = true;
                     }
                 }
             }
@@ -179,7 +177,7 @@ public partial class GameEngine : MonoBehaviour
 
         // Only when every movable cube has snapped does the board accept a new press again.
         // NotifyCubePress refuses input while CubeReverting is set.
-        if (!bRevertComplete)
+        if (!bCubeMoved)
         {
             CubeReverting = false;
         }
@@ -302,14 +300,12 @@ public partial class GameEngine : MonoBehaviour
     public bool CheckDragMatchEx(int direction)
     {
         // A drag of zero blocks cannot change the board, so there is no match.
-        if (_cubeDraggingOfferBlocks <= 0)
+        if (_cubeDraggingOffsetBlocks <= 0)
         {
             return false;
         }
         int[] tempRowData = new int[colum];
         int[] tempColumData = new int[row];
-        GameObject[] tempRowCubes = new GameObject[colum];
-        GameObject[] tempColumCubes = new GameObject[row];
         GameCube[] tempRowCubeScripts = new GameCube[colum];
         GameCube[] tempColumCubeScripts = new GameCube[row];
 
@@ -425,14 +421,12 @@ public partial class GameEngine : MonoBehaviour
         {
             return false;
         }
-        if (_cubeDraggingOfferBlocks <= 0)
+        if (_cubeDraggingOffsetBlocks <= 0)
         {
             return false;
         }
         int[] tempRowData = new int[colum];
         int[] tempColumData = new int[row];
-        GameObject[] tempRowCubes = new GameObject[colum];
-        GameObject[] tempColumCubes = new GameObject[row];
         GameCube[] tempRowCubeScripts = new GameCube[colum];
         GameCube[] tempColumCubeScripts = new GameCube[row];
         bool bLog = false;
@@ -554,7 +548,7 @@ public partial class GameEngine : MonoBehaviour
         {
             return;
         }
-        if (_cubeDraggingOfferBlocks <= 0)
+        if (_cubeDraggingOffsetBlocks <= 0)
         {
             return;
         }
@@ -937,13 +931,11 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     public void UpdateDraggingCubesExMove(int direction, int moveBlocks, int rc)
     {
-        float x, y;
         GameCube cubeScript;
-        int offerCells;
         int[] tempRowData = new int[colum];
         int[] tempColumData = new int[row];
 
-        int lookCurrY;
+        int lookCurrCell;
 
         if (direction == 1)
         {
@@ -960,33 +952,30 @@ public partial class GameEngine : MonoBehaviour
 
             for (int i = 0; i < colum; i++)
             {
-                x = i * tileWidth + tileWidth / 2;
-                y = _pressedCubeX * tileHeight + tileHeight / 2;
                 if (IsMovableCube(_pressedCubeX, i))
                 {
                     cubeScript = _cubeData[_pressedCubeX, i].GetComponent(typeof(GameCube)) as GameCube;
-                    offerCells = moveBlocks;
-                    _cubeDraggingOfferBlocks = offerCells;
-                    lookCurrY = cubeScript.GetCOY();
+                    _cubeDraggingOffsetBlocks = moveBlocks;
+                    lookCurrCell = cubeScript.GetCOY();
                     // Each step advances to the next movable cell, wrapping around. For example,
                     // with colum 5 and cell 2 fixed, a cube in cell 1 moved 1 block lands in cell
                     // 3. The inner loop always ends, because the cube's own cell is movable.
-                    for (int j = 0; j < offerCells; j++)
+                    for (int j = 0; j < moveBlocks; j++)
                     {
                         for (int k = 0; k < colum; k++)
                         {
-                            lookCurrY++;
-                            if (lookCurrY >= colum)
+                            lookCurrCell++;
+                            if (lookCurrCell >= colum)
                             {
-                                lookCurrY = 0;
+                                lookCurrCell = 0;
                             }
-                            if (tempRowData[lookCurrY] == 1)
+                            if (tempRowData[lookCurrCell] == 1)
                             {
                                 break;
                             }
                         }
                     }
-                    cubeScript.DragCurrentY = lookCurrY;
+                    cubeScript.DragCurrentY = lookCurrCell;
                 }
             }
         }
@@ -1005,30 +994,27 @@ public partial class GameEngine : MonoBehaviour
 
             for (int i = _currentWindowStartRow; i < _currentWindowStartRow + 9; i++)
             {
-                x = _pressedCubeY * tileWidth + tileWidth / 2;
-                y = i * tileHeight + tileHeight / 2;
                 if (IsMovableCube(i, _pressedCubeY))
                 {
                     cubeScript = _cubeData[i, _pressedCubeY].GetComponent(typeof(GameCube)) as GameCube;
-                    offerCells = moveBlocks;
-                    _cubeDraggingOfferBlocks = offerCells;
-                    lookCurrY = cubeScript.GetCOX();
-                    for (int j = 0; j < offerCells; j++)
+                    _cubeDraggingOffsetBlocks = moveBlocks;
+                    lookCurrCell = cubeScript.GetCOX();
+                    for (int j = 0; j < moveBlocks; j++)
                     {
                         for (int k = _currentWindowStartRow; k < _currentWindowStartRow+9; k++)
                         {
-                            lookCurrY++;
-                            if (lookCurrY >= _currentWindowStartRow + 9)
+                            lookCurrCell++;
+                            if (lookCurrCell >= _currentWindowStartRow + 9)
                             {
-                                lookCurrY = _currentWindowStartRow;
+                                lookCurrCell = _currentWindowStartRow;
                             }
-                            if (tempColumData[lookCurrY] == 1)
+                            if (tempColumData[lookCurrCell] == 1)
                             {
                                 break;
                             }
                         }
                     }
-                    cubeScript.DragCurrentX = lookCurrY;
+                    cubeScript.DragCurrentX = lookCurrCell;
                 }
             }
         }

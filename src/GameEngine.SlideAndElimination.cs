@@ -506,7 +506,6 @@ public partial class GameEngine : MonoBehaviour
     }
 
 
-// --------------the logic process from code --------------
 
 // cube check method, cube just can be drag in some conditions
     public void UpdateDragFocus(int moveBlocks)
@@ -527,7 +526,6 @@ public partial class GameEngine : MonoBehaviour
         _lastDragBlockNum = moveBlocks;
     }
 
-    // first method
     // generate all drag focus
     public void ShowDragFocusAll()
     {
@@ -597,24 +595,23 @@ public partial class GameEngine : MonoBehaviour
         }
         ClearDragFocus();
     }
-//----------------method over---------------------------
 
 
 
 
-    // update amount from ondrag()--Core Method
+    // update amount from ondrag()
     public void UpdateDraggingCubes(float offsetAmt)
     {
         // end position (alignment)
         float endPos;
         // temp gamecube
         GameCube tempGameCube;
-        // temp magnitude
-        int magnitude = 0;
+        // the drag rounded to whole blocks
+        int moveBlocks = 0;
         // block check data in dragging direction
-        // in colum direction,we check the row
+        // in a row drag, the movable cells of the row
         int[] checkColum = new int[colum];
-        // in row direction,we check the colum
+        // in a colum drag, the movable cells of the colum
         int[] checkRow = new int[row];
 
         float draggingCurrentPosition;
@@ -681,14 +678,14 @@ public partial class GameEngine : MonoBehaviour
                 {
                     tempGameCube = _cubeData[_pressedCubeX, i].GetComponent(typeof(GameCube)) as GameCube;
                     // round the offset amt to whole blocks with the 1/2 tilewidth
-                    magnitude = (int)((Mathf.Abs(offsetAmt) + tileWidth / 2) / tileWidth);
-                    // use offerblocks for anitmation flag
-                    _cubeDraggingOfferBlocks = magnitude;
+                    moveBlocks = (int)((Mathf.Abs(offsetAmt) + tileWidth / 2) / tileWidth);
+                    // use the offset blocks for the animation flag
+                    _cubeDraggingOffsetBlocks = moveBlocks;
 
                     if(offsetAmt > 0)
                     {
                         draggingCurrentPosition = tempGameCube.GetCOY();
-                        for(int j = 0; j < magnitude; j ++)
+                        for(int j = 0; j < moveBlocks; j ++)
                         {
                             // Each tile of movement advances to the next slot that holds a movable
                             // cube. Empty or fixed slots are skipped, and stepping past the last
@@ -727,7 +724,7 @@ public partial class GameEngine : MonoBehaviour
                                 break;
                             }
                         }
-                        for(int j = (int)tempGameCube.DragCurrentY + 1; j < colum; j ++)
+                        for(int j = tempGameCube.DragCurrentY + 1; j < colum; j ++)
                         {
                             if(checkColum[j] == 1)
                             {
@@ -830,7 +827,7 @@ public partial class GameEngine : MonoBehaviour
                         draggingCurrentPosition = tempGameCube.GetCOY();
 
                         // angle current position
-                        for(int j = 0; j < magnitude; j ++)
+                        for(int j = 0; j < moveBlocks; j ++)
                         {
                             // reduce blocks
                             for(int index = 0; index < colum; index ++)
@@ -865,7 +862,7 @@ public partial class GameEngine : MonoBehaviour
                             }
                         }
                         // right side check null block to movable cube
-                        for(int j = (int)tempGameCube.DragCurrentY + 1; j < colum; j ++)
+                        for(int j = tempGameCube.DragCurrentY + 1; j < colum; j ++)
                         {
                             if(checkColum[j] == 1)
                             {
@@ -969,14 +966,14 @@ public partial class GameEngine : MonoBehaviour
                 {
                     tempGameCube = _cubeData[i, _pressedCubeY].GetComponent(typeof(GameCube)) as GameCube;
                     // round the offset amt to whole blocks with the 1/2 tileheight
-                    magnitude = (int)((Mathf.Abs(offsetAmt) + tileHeight / 2) / tileHeight);
-                    // use offerblocks for anitmation flag
-                    _cubeDraggingOfferBlocks = magnitude;
+                    moveBlocks = (int)((Mathf.Abs(offsetAmt) + tileHeight / 2) / tileHeight);
+                    // use the offset blocks for the animation flag
+                    _cubeDraggingOffsetBlocks = moveBlocks;
 
                     if(offsetAmt > 0)
                     {
                         draggingCurrentPosition = tempGameCube.GetCOX();
-                        for(int j = 0; j < magnitude; j ++)
+                        for(int j = 0; j < moveBlocks; j ++)
                         {
                             // Stepping wraps inside the window: past _currentWindowStartRow + 8 it
                             // returns to _currentWindowStartRow. It never leaves the visible 9
@@ -1013,7 +1010,7 @@ public partial class GameEngine : MonoBehaviour
                             }
                         }
                         // bottom side check null block to movable cube
-                        for(int j = (int)tempGameCube.DragCurrentX + 1; j < _currentWindowStartRow + 9; j ++)
+                        for(int j = tempGameCube.DragCurrentX + 1; j < _currentWindowStartRow + 9; j ++)
                         {
                             if(checkRow[j] == 1)
                             {
@@ -1109,7 +1106,7 @@ public partial class GameEngine : MonoBehaviour
                         draggingCurrentPosition = tempGameCube.GetCOX();
 
                         // angle current position
-                        for(int j = 0; j < magnitude; j ++)
+                        for(int j = 0; j < moveBlocks; j ++)
                         {
                             // Downward stepping. Going below _currentWindowStartRow wraps to the
                             // last window row, _currentWindowStartRow + 8.
@@ -1145,7 +1142,7 @@ public partial class GameEngine : MonoBehaviour
                             }
                         }
                         // bottom side check null block to movable cube
-                        for(int j = (int)tempGameCube.DragCurrentX + 1; j < _currentWindowStartRow + 9; j ++)
+                        for(int j = tempGameCube.DragCurrentX + 1; j < _currentWindowStartRow + 9; j ++)
                         {
                             if(checkRow[j] == 1)
                             {
@@ -1232,7 +1229,7 @@ public partial class GameEngine : MonoBehaviour
         }
         // The drag highlight is refreshed only when the rounded tile count changes.
         // UpdateDragFocus returns early otherwise.
-        UpdateDragFocus(magnitude);
+        UpdateDragFocus(moveBlocks);
     }
 
 

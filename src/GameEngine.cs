@@ -51,7 +51,7 @@ public partial class GameEngine : MonoBehaviour
     private GameCube _pressedCubeScript;
     private int _cubeDraggingDirection;
     private float _cubeDraggingOffsetAmt;
-    private int _cubeDraggingOfferBlocks;
+    private int _cubeDraggingOffsetBlocks;
     private int _lastDragBlockNum;
     private bool _mousePress;
     private Vector3 _touchStartPosition;
