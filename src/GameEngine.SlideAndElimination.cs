@@ -220,11 +220,11 @@ public partial class GameEngine : MonoBehaviour
         // resPower 0 and make no special cube.
         if(blocksNum >= 11 && UserManager.GetInstance().Stage >= 5)
         {
-            resPower = 14;
+            resPower = GameCube.POWER_SUPER;
         }
         else if(blocksNum >= 9 && UserManager.GetInstance().Stage >= 4)
         {
-            resPower = 15;
+            resPower = GameCube.POWER_BOMB5;
         }
         else if(blocksNum >= 7 && UserManager.GetInstance().Stage >= 3)
         {
@@ -235,7 +235,7 @@ public partial class GameEngine : MonoBehaviour
             // The int overload returns 1 or 2, so this is a 50/50 choice between the two rewards.
             if(UnityEngine.Random.Range(1, 3) == 1)
             {
-                resPower = 11;
+                resPower = GameCube.POWER_ROW;
             }
             else
             {
@@ -315,13 +315,13 @@ public partial class GameEngine : MonoBehaviour
         // Focus is set before recursing, so a cell is never counted twice and the recursion ends
         // even on cyclic shapes. The focused cells are exactly what DoElimination later destroys.
         gameCubeScript.Focus = true;
-        // left
+        // below
         res += CheckCanEliminate(xCo - 1, yCo, type);
-        // right
+        // above
         res += CheckCanEliminate(xCo + 1, yCo, type);
-        // top
+        // left
         res += CheckCanEliminate(xCo, yCo - 1, type);
-        // bottom
+        // right
         res += CheckCanEliminate(xCo, yCo + 1, type);
 
         return res;
@@ -373,20 +373,20 @@ public partial class GameEngine : MonoBehaviour
         gameCubeScript.Focus = true;
         // show hint
         gameCubeScript.ShowHint();
-        // left
+        // below
         res += CheckHintCanEliminate(xCo - 1, yCo, type);
-        // right
+        // above
         res += CheckHintCanEliminate(xCo + 1, yCo, type);
-        // top
+        // left
         res += CheckHintCanEliminate(xCo, yCo - 1, type);
-        // bottom
+        // right
         res += CheckHintCanEliminate(xCo, yCo + 1, type);
 
         return res;
     }
 
     /// <summary>
-    /// IsCubeOfType covers the whole board and does not exclude power cubes. CubeOfType1 is limited
+    /// IsCubeOfType covers the whole board and does not exclude power cubes. IsMatchableCubeOfType is limited
     /// to the window and rejects power cubes too.
     /// </summary>
     private bool IsCubeOfType(int xCo, int yCo, int type)
@@ -412,7 +412,7 @@ public partial class GameEngine : MonoBehaviour
         return _data[xCo, yCo] == type;
     }
 
-    private bool CubeOfType1(int xCo, int yCo, int type)
+    private bool IsMatchableCubeOfType(int xCo, int yCo, int type)
     {
         if( xCo < _currentWindowStartRow || xCo >= _currentWindowStartRow + 9 )
         {

@@ -10,7 +10,7 @@ public partial class GameEngine : MonoBehaviour
     private const float CUBE_DRAG_REVERT_MAX_SPEED = 600f;
     private const float SPEED_FACTOR_ACC = 0.3f;
     private const float MAX_DRAG_OFF = 40f;
-    // Power cube codes made by DoElimination beside 11 (row), 14 (super) and 15 (five-bomb).
+    // Power cube codes made by DoElimination.
     private const int BLOCKS_POWER_BOMB3 = GameCube.POWER_BOMB3;
     private const int BLOCKS_POWER_COLUM = GameCube.POWER_COLUM;
     private const int GAME_STATE_INIT = 0;
@@ -226,7 +226,7 @@ public partial class GameEngine : MonoBehaviour
                 GameCube cubeScript = cubesScriptReflection[x, y];
                 int type = _data[x, y];
                 // Cubes of a group eliminated in this pass are still in their cells.
-                if (!CubeOfType1(x, y, type) || cubeScript.IsDestroying() || cubeScript.PowerToBeFlag || !CheckIfCanSwitchSingle(x, y, type))
+                if (!IsMatchableCubeOfType(x, y, type) || cubeScript.IsDestroying() || cubeScript.PowerToBeFlag || !CheckIfCanSwitchSingle(x, y, type))
                 {
                     continue;
                 }
