@@ -263,15 +263,15 @@ public partial class GameEngine : MonoBehaviour
     public bool BossAtttacking { get { return (flyingBossBullet > 0); } }
 
     /// <summary>
-    /// Raises _boostAttackingFlag for 0.75 seconds after an attack starts, then clears it. The
+    /// Raises _bossAttackingFlag for 0.75 seconds after an attack starts, then clears it. The
     /// method is started by name, so renaming it breaks the StartCoroutine call below.
     /// </summary>
-    private System.Collections.IEnumerator InvokeBossAttackCo()
+    private IEnumerator InvokeBossAttackCo()
     {
-        _boostAttackingFlag = true;
+        _bossAttackingFlag = true;
         Debug.Log("InvokeBossAttackCo  enter  ");
         yield return new WaitForSeconds(0.75f);
-        _boostAttackingFlag = false;
+        _bossAttackingFlag = false;
         Debug.Log("InvokeBossAttackCo  leave  ");
     }
 
@@ -280,37 +280,35 @@ public partial class GameEngine : MonoBehaviour
         Debug.Log("InvokeBossAttack  enter  " + "targetnum=" + targetNum + ", targetTyepNum=" + targetTypeNum);
         // Pending disappearances are settled before targets are picked, so bullets aim at the
         // board as it will be.
-        GetInstance().CheckDisappearAfterBossAttack();
+        CheckDisappearAfterBossAttack();
         GameObject bullet;
-        BossAttackBulletScript _bullet;
+        BossAttackBulletScript bulletScript;
         int x, y;
-        const int go2 = -1;
+        const int NO_TARGET = -1;
         // -1 marks "no target remembered yet". No real cell matches it, so the first pick is never
         // rejected.
-        int g1x1 = go2;
-        int g1y1 = go2;
-        int g2x2 = go2;
-        int g2y2 = go2;
+        int firstX = NO_TARGET;
+        int firstY = NO_TARGET;
+        int secondX = NO_TARGET;
+        int secondY = NO_TARGET;
         for (int j = 0; j < targetNum; ++j)
         {
             GetARandomFruitForBoss(out x, out y);
             // The second and third picks are redrawn until they differ from the first two targets.
             // From the fourth pick on, a target can repeat an earlier one except those two.
-            while ((x == g1x1 && y == g1y1) || (x == g2x2 && y == g2y2))
+            while ((x == firstX && y == firstY) || (x == secondX && y == secondY))
             {
                 GetARandomFruitForBoss(out x, out y);
             }
             if (j == 0)
             {
-                // storage g1x1, g1y1
-                g1x1 = x;
-                g1y1 = y;
+                firstX = x;
+                firstY = y;
             }
             else if (j == 1)
             {
-                // storage g2x2 g2y2
-                g2x2 = x;
-                g2y2 = y;
+                secondX = x;
+                secondY = y;
             }
 
             // A picked cell with no piece script fires no bullet, but it still counts toward
@@ -326,11 +324,11 @@ public partial class GameEngine : MonoBehaviour
             bullet.transform.position = GameTopBannerView.GetInstance().bossCubeTargetAnchor.transform.position;
             bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x,
                 bullet.transform.localPosition.y - MAX_DRAG_OFF, bullet.transform.localPosition.z - 30);
-            _bullet = bullet.GetComponent(typeof(BossAttackBulletScript)) as BossAttackBulletScript;
+            bulletScript = bullet.GetComponent(typeof(BossAttackBulletScript)) as BossAttackBulletScript;
             // Random.Range with int bounds excludes the upper bound, so the bullet type falls in
             // 1..targetTypeNum.
-            _bullet.SetBulletType(Random.Range(1, targetTypeNum + 1));
-            _bullet.SetTargetCube(cubesScriptReflection[x, y]);
+            bulletScript.SetBulletType(Random.Range(1, targetTypeNum + 1));
+            bulletScript.SetTargetCube(cubesScriptReflection[x, y]);
         }
         // The cooldown flag is only raised when at least one target was requested.
         if (targetNum > 0)
@@ -397,10 +395,9 @@ public partial class GameEngine : MonoBehaviour
             }
             return re;
         }
-        GameCube _tmp;
-        _tmp = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+        GameCube pivotScript = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
         // A piece that cannot be dragged can never be the pivot of a swap match.
-        if (_tmp.IsNonDraggableCube())
+        if (pivotScript.IsNonDraggableCube())
         {
             if (debug)
             {
@@ -414,9 +411,9 @@ public partial class GameEngine : MonoBehaviour
         }
 
         // 横向搜索
-        int num = 1;
-        int num1 = 0;
-        int num2 = 0;
+        int runLength = 1;
+        int countBefore = 0;
+        int countAfter = 0;
         int x = xCo - 1;
 
         //左右有3个以上的相连
@@ -424,8 +421,8 @@ public partial class GameEngine : MonoBehaviour
         {
             if (IsCubeOfType(x, yCo, type))
             {
-                num++;
-                num1++;
+                runLength++;
+                countBefore++;
             }
             else
             {
@@ -439,8 +436,8 @@ public partial class GameEngine : MonoBehaviour
         {
             if (IsCubeOfType(x, yCo, type))
             {
-                num++;
-                num2++;
+                runLength++;
+                countAfter++;
             }
             else
             {
@@ -450,10 +447,10 @@ public partial class GameEngine : MonoBehaviour
         GameCube cubeScript;
 
         // A row run and a column run are both checked, so an L or T shape highlights both arms.
-        if (num >= 3)
+        if (runLength >= 3)
         {
             re = true;
-            for (int mins = 1; mins <= num1; ++mins)
+            for (int mins = 1; mins <= countBefore; ++mins)
             {
                 cubeScript = GetCubeScriptWithTarget(xCo - mins, yCo);
                 if (cubeScript == null)
@@ -466,7 +463,7 @@ public partial class GameEngine : MonoBehaviour
             // The pivot loses its drag focus but is not highlighted itself.
             cubeScript = GetCubeScriptWithTarget(xCo, yCo);
             cubeScript.HideDragFocus();
-            for (int plus = 1; plus <= num2; ++plus)
+            for (int plus = 1; plus <= countAfter; ++plus)
             {
                 cubeScript = GetCubeScriptWithTarget(xCo + plus, yCo);
                 if (cubeScript == null)
@@ -479,17 +476,17 @@ public partial class GameEngine : MonoBehaviour
         }
 
         // Counters are reset before the column scan so the row result does not leak into it.
-        num = 1;
-        num1 = 0;
-        num2 = 0;
+        runLength = 1;
+        countBefore = 0;
+        countAfter = 0;
         int y = yCo - 1;
 
         for (; y >= 0; y--)
         {
             if (IsCubeOfType(xCo, y, type))
             {
-                num++;
-                num1++;
+                runLength++;
+                countBefore++;
             }
             else
             {
@@ -501,18 +498,18 @@ public partial class GameEngine : MonoBehaviour
         {
             if (IsCubeOfType(xCo, y, type))
             {
-                num++;
-                num2++;
+                runLength++;
+                countAfter++;
             }
             else
             {
                 y = 100;
             }
         }
-        if (num >= 3)
+        if (runLength >= 3)
         {
             re = true;
-            for (int mins = 1; mins <= num1; ++mins)
+            for (int mins = 1; mins <= countBefore; ++mins)
             {
                 cubeScript = GetCubeScriptWithTarget(xCo, yCo - mins);
                 if (cubeScript == null)
@@ -524,7 +521,7 @@ public partial class GameEngine : MonoBehaviour
             }
             cubeScript = GetCubeScriptWithTarget(xCo, yCo);
             cubeScript.HideDragFocus();
-            for (int plus = 1; plus <= num2; ++plus)
+            for (int plus = 1; plus <= countAfter; ++plus)
             {
                 cubeScript = GetCubeScriptWithTarget(xCo, yCo + plus);
                 if (cubeScript == null)
@@ -655,9 +652,8 @@ public partial class GameEngine : MonoBehaviour
             }
             return re;
         }
-        GameCube _tmp;
-        _tmp = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
-        if (_tmp.IsNonDraggableCube())
+        GameCube pivotScript = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+        if (pivotScript.IsNonDraggableCube())
         {
             if (debug)
             {
@@ -671,7 +667,7 @@ public partial class GameEngine : MonoBehaviour
         }
 
         // 横向搜索
-        int num = 1;
+        int runLength = 1;
         int x = xCo - 1;
 
         //左右有3个以上的相连
@@ -679,7 +675,7 @@ public partial class GameEngine : MonoBehaviour
         {
             if (IsCubeOfType(x, yCo, type))
             {
-                num++;
+                runLength++;
             }
             else
             {
@@ -691,7 +687,7 @@ public partial class GameEngine : MonoBehaviour
         {
             if (IsCubeOfType(x, yCo, type))
             {
-                num++;
+                runLength++;
             }
             else
             {
@@ -700,12 +696,12 @@ public partial class GameEngine : MonoBehaviour
         }
 
         // One run of three is enough; the column scan below cannot turn the result back to false.
-        if (num >= 3)
+        if (runLength >= 3)
         {
             re = true;
         }
 
-        num = 1;
+        runLength = 1;
         int y = yCo - 1;
 
         // 纵向搜索
@@ -713,7 +709,7 @@ public partial class GameEngine : MonoBehaviour
         {
             if (IsCubeOfType(xCo, y, type))
             {
-                num++;
+                runLength++;
             }
             else
             {
@@ -725,14 +721,14 @@ public partial class GameEngine : MonoBehaviour
         {
             if (IsCubeOfType(xCo, y, type))
             {
-                num++;
+                runLength++;
             }
             else
             {
                 y = 100;
             }
         }
-        if (num >= 3)
+        if (runLength >= 3)
         {
             re = true;
         }
@@ -886,7 +882,7 @@ public partial class GameEngine : MonoBehaviour
         iTween.MoveTo(hintDragSprite.gameObject, iTween.Hash("position", GetCubePosition(hintX2, hintY2), "time", 1.8f,
             "islocal",
             true, "easetype", iTween.EaseType.linear, "onComplete", "HintComplete", "onCompleteTarget",
-            base.gameObject));
+            gameObject));
     }
 
     private void HintComplete()
@@ -1216,8 +1212,8 @@ public partial class GameEngine : MonoBehaviour
     {
         for (int i = 0; i < row; i++)
         {
-            Debug.Log("_data[" + i + "," + c + "]=" + this._data[i, c]);
-            Debug.Log("_cubeData[" + i + "," + c + "]=" + this._cubeData[i, c]);
+            Debug.Log("_data[" + i + "," + c + "]=" + _data[i, c]);
+            Debug.Log("_cubeData[" + i + "," + c + "]=" + _cubeData[i, c]);
         }
     }
 
@@ -1239,7 +1235,7 @@ public partial class GameEngine : MonoBehaviour
         else
         {
             // The piece falls only when the cell toward the window start is empty, not a wall, not
-            // fixed and not targeted. Otherwise the empty-slide pass decides what moves.
+            // fixed and holding no cube. Otherwise the empty-slide pass decides what moves.
             if (xCo > _currentWindowStartRow && !StageManager
                     .GetInstance()
                     .BackgroundBlockWall(xCo - 1, yCo) && !IsCubeFixed(xCo - 1, yCo)
@@ -1247,17 +1243,15 @@ public partial class GameEngine : MonoBehaviour
             {
                 // The source cell is cleared before falling so the loop treats it as empty.
                 _data[xCo, yCo] = 0;
-                int num = 0;
-                // The piece falls one level at a time until it reaches a wall, a fixed or targeted
-                // cell, an occupied cell or the window start.
-                for (int result = xCo - 1;
-                     result >= _currentWindowStartRow && _data[result, yCo] == 0 &&
-                     !StageManager.GetInstance().BackgroundBlockWall(result, yCo)
-                     && !IsCubeFixed(result, yCo) && !HaveCubeWithTarget(result, yCo);
-                     result--)
+                // The piece falls one level at a time until it reaches a wall, a fixed cell, a cell
+                // holding a cube, an occupied cell or the window start.
+                for (int fallRow = xCo - 1;
+                     fallRow >= _currentWindowStartRow && _data[fallRow, yCo] == 0 &&
+                     !StageManager.GetInstance().BackgroundBlockWall(fallRow, yCo)
+                     && !IsCubeFixed(fallRow, yCo) && !HaveCubeWithTarget(fallRow, yCo);
+                     fallRow--)
                 {
-                    num++;
-                    FallOneLevel(result, yCo);
+                    FallOneLevel(fallRow, yCo);
                 }
             }
             else
@@ -1284,24 +1278,22 @@ public partial class GameEngine : MonoBehaviour
                 && !HaveCubeWithTarget(xCo - 1, yCo) && _data[xCo - 1, yCo] == 0)
             {
                 _data[xCo, yCo] = 0;
-                int num = 0;
-                for (int result = xCo - 1;
-                     result >= _currentWindowStartRow && _data[result, yCo] == 0 &&
-                     !StageManager.GetInstance().BackgroundBlockWall(result, yCo)
-                     && !IsCubeFixed(result, yCo) && !HaveCubeWithTarget(result, yCo);
-                     result--)
+                for (int fallRow = xCo - 1;
+                     fallRow >= _currentWindowStartRow && _data[fallRow, yCo] == 0 &&
+                     !StageManager.GetInstance().BackgroundBlockWall(fallRow, yCo)
+                     && !IsCubeFixed(fallRow, yCo) && !HaveCubeWithTarget(fallRow, yCo);
+                     fallRow--)
                 {
-                    num++;
-                    FallOneLevel(result, yCo);
+                    FallOneLevel(fallRow, yCo);
                 }
             }
             else
             {
-                // When the piece cannot fall, a diamond piece is re-placed with code 64; other
+                // When the piece cannot fall, a diamond piece is re-placed as a diamond; other
                 // piece types are left where they are.
                 if (_gameCube.IsDiamondCube())
                 {
-                    CubeAtPosition(xCo, yCo, 64, cube);
+                    CubeAtPosition(xCo, yCo, GameCube.DIAMOND, cube);
                 }
             }
         }

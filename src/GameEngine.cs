@@ -81,7 +81,7 @@ public partial class GameEngine : MonoBehaviour
     public bool BugDestroyed;
     private bool _userDragMatched;
     private bool _checkFruitsMovingFlag;
-    private bool _boostAttackingFlag;
+    private bool _bossAttackingFlag;
     private int _powerFlyNum;
     private int flyingBossBullet;
     private int matchCombo;
