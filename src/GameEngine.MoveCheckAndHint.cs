@@ -1150,7 +1150,7 @@ public partial class GameEngine : MonoBehaviour
             Debug.Log("CheckIfCanSwitch2  enter--------------------------");
         }
         // 尝试进行改变
-        int num1;
+        int shift;
 
         // The pressed cell is saved and restored on every exit, so trial drags leave the player's
         // selection as it was.
@@ -1169,9 +1169,9 @@ public partial class GameEngine : MonoBehaviour
                 continue;
             }
 
-            for (num1 = 1; num1 < colum; ++num1)
+            for (shift = 1; shift < colum; ++shift)
             {
-                UpdateDraggingCubesExMove(1, num1, x);
+                UpdateDraggingCubesExMove(1, shift, x);
                 if (CheckDragMatchEx(1))
                 {
                     _pressedCubeX = xCoBack;
