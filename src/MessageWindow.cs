@@ -159,10 +159,10 @@ public class MessageWindow : MonoBehaviour {
 	
 	private const int MESSAGE_WINDOW_Z_ORDER_BONUS_FLASH = -73;
 	
-	private const int MESSAGE_WINDOW_Z_ORDER_FIRST_PURCHASE_SLASH = -73;
+	private const int MESSAGE_WINDOW_Z_ORDER_FIRST_PURCHASE_SPLASH = -73;
 	
 	private const int MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_PURCHASE = -56;
-	private const int MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_PURCHASE_SLASH = -73;
+	private const int MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_PURCHASE_SPLASH = -73;
 	private const int MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_BUY_BOOSTER = -72;
 	
 	private GameObject _window;
@@ -183,7 +183,7 @@ public class MessageWindow : MonoBehaviour {
 	private int _type;
 	
 	private bool _splashTimeBanner = false;
-	private int _splashTimeTannerIndex = 0;	
+	private int _splashTimeBannerIndex = 0;	
 	
 	private int trainingTargetPos = 0;
 	private int magicStepIndex = 0;
@@ -636,7 +636,7 @@ public class MessageWindow : MonoBehaviour {
 	/// </summary>
 	private void OnSplashTimeBannerInComplete2() {
 		_splashTimeBanner = true;
-		_splashTimeTannerIndex = 0;
+		_splashTimeBannerIndex = 0;
 	}	
 	
 	#endregion
@@ -664,10 +664,9 @@ public class MessageWindow : MonoBehaviour {
 	
 		_timedFlag = timed;
 		
-		// Shifts the banner 20 units up, because TRAING_IMAGE_SPREAD_ICE is 20; it is used here as
-		// a number, not as an image type. For example, a targetY of -56 becomes -36, and then 6 if
+		// Shifts the banner 20 units up. For example, a targetY of -56 becomes -36, and then 6 if
 		// the 42 unit ad offset below also applies.
-		targetY += TRAING_IMAGE_SPREAD_ICE;
+		targetY += 20;
 		trainingTargetPos = targetY;
         // Only untimed banners, the ones pinned over a highlighted cell, move 42 units up when an
         // ad banner will show. Timed banners keep their position. trainingTargetPos and targetY
@@ -703,9 +702,9 @@ public class MessageWindow : MonoBehaviour {
 	
 		_timedFlag = timed;
 		
-		// Adds the same 20 unit offset as ShowTrainingBannerEx (TRAING_IMAGE_SPREAD_ICE is 20), so
-		// plain and image banners line up for the same target.
-		targetY += TRAING_IMAGE_SPREAD_ICE;
+		// Adds the same 20 unit offset as ShowTrainingBannerEx, so plain and image banners line up
+		// for the same target.
+		targetY += 20;
 		trainingTargetPos = targetY;
         if (!timed && AdBannerManager.WillDisplayAD()) {
             trainingTargetPos += 42;
@@ -851,9 +850,9 @@ public class MessageWindow : MonoBehaviour {
 		_trainingBannerShow = true;
 		Hide();
 
-		// Adds the same 20 unit lift as the Ex variants. Stage 3 passes MESSAGE_WINDOW_Z_ORDER
-		// (-60) as its Y, so its banner ends at -40, or 2 when the ad offset applies.
-		targetY += TRAING_IMAGE_SPREAD_ICE;
+		// Adds the same 20 unit lift as the Ex variants. Stage 3 passes -60 as its Y, so its banner
+		// ends at -40, or 2 when the ad offset applies.
+		targetY += 20;
 	
 		_timedFlag = timed;
 		
@@ -937,22 +936,22 @@ public class MessageWindow : MonoBehaviour {
 			ShowTrainingBannerEx("干得好，收集需要的元素来完成这个关卡！", true, 0, 0);
 			GameEngine.GetInstance().UnCoverAllCubes();
 		}
-		else if (UserManager.GetInstance().Stage == TRAING_IMAGE_HONEY && magicStepIndex == 1) {
+		else if (UserManager.GetInstance().Stage == 14 && magicStepIndex == 1) {
 			magicStepIndex = 2;
 			ShowTrainingBannerEx("干得好，收集需要的元素来完成这个关卡！", true, 0, 0);
 			GameEngine.GetInstance().UnCoverAllCubes();
 		}
-		else if (UserManager.GetInstance().Stage == TRAING_IMAGE_CANDY_BOX && magicStepIndex == 1) {
+		else if (UserManager.GetInstance().Stage == 21 && magicStepIndex == 1) {
 			magicStepIndex = 2;
 			ShowImageTrainingBannerEx("干得好，继续收集需要的元素来完成这个关卡！", true, 0, 0, TRAING_IMAGE_FLOWER);
 			GameEngine.GetInstance().UnCoverAllCubes();
 		}
-		else if (UserManager.GetInstance().Stage == TRAING_IMAGE_FOAM_FIX && magicStepIndex == 1) {
+		else if (UserManager.GetInstance().Stage == 27 && magicStepIndex == 1) {
 			magicStepIndex = 2;
 			ShowImageTrainingBannerEx("干得好，继续收集需要的元素来完成这个关卡！", true, 0, 0, TRAING_IMAGE_EGG);
 			GameEngine.GetInstance().UnCoverAllCubes();
 		}
-		else if (UserManager.GetInstance().Stage == TRAING_IMAGE_WINDMILL && magicStepIndex == 1) {
+		else if (UserManager.GetInstance().Stage == 34 && magicStepIndex == 1) {
 			magicStepIndex = 2;
 			ShowTrainingBannerEx("干得好，收集需要的元素来完成这个关卡！", true, 0, 0);
 			GameEngine.GetInstance().UnCoverAllCubes();
@@ -1058,10 +1057,10 @@ public class MessageWindow : MonoBehaviour {
 		
 		CloseDialog();
 		
-		// The review prompt appears on stages that are a multiple of 4 and above 9, excluding 16
-		// (TRAING_IMAGE_BALL), and only until a review reward has been granted. For example,
-		// stages 12, 20 and 24 qualify, while 8 and 16 do not.
-		if (UserManager.GetInstance().Stage % 4 == 0 && UserManager.GetInstance().Stage > 9 && UserManager.GetInstance().Stage!= TRAING_IMAGE_BALL && !UserRewardManager.GetInstance().ReviewRewarded ) {
+		// The review prompt appears on stages that are a multiple of 4 and above 9, excluding 16,
+		// and only until a review reward has been granted. For example, stages 12, 20 and 24
+		// qualify, while 8 and 16 do not.
+		if (UserManager.GetInstance().Stage % 4 == 0 && UserManager.GetInstance().Stage > 9 && UserManager.GetInstance().Stage!= 16 && !UserRewardManager.GetInstance().ReviewRewarded ) {
 			ShowReviewWindow();
 		}
 		
@@ -1073,20 +1072,15 @@ public class MessageWindow : MonoBehaviour {
 	/// Reads the per-stage flag written by SetStageTrained. A missing key defaults to 0, so a stage
 	/// never seen counts as untrained.
 	/// </summary>
-	public bool IsStageTrained(int t) {
-		int _flag = PlayerPrefs.GetInt(STAGE_TRAINED_RECORD_PREFIX + t.ToString(), 0);
-		if (_flag == 1) {
-			return true;
-		} else {
-			return false;
-		}
+	public bool IsStageTrained(int stage) {
+		return PlayerPrefs.GetInt(STAGE_TRAINED_RECORD_PREFIX + stage.ToString(), 0) == 1;
 	}
 	
 	/// <summary>
 	/// Saves at once so that a tutorial is not repeated after the app is killed.
 	/// </summary>
-	public void SetStageTrained(int t) {
-		PlayerPrefs.SetInt(STAGE_TRAINED_RECORD_PREFIX + t.ToString(), 1);
+	public void SetStageTrained(int stage) {
+		PlayerPrefs.SetInt(STAGE_TRAINED_RECORD_PREFIX + stage.ToString(), 1);
 		PlayerPrefs.Save();
 	}
 	
@@ -1153,7 +1147,7 @@ public class MessageWindow : MonoBehaviour {
 		}
 		else if (UserManager.GetInstance().Stage == 3 && !IsStageTrained(3)) {
 			ShowTrainingBanner("一次匹配同行或同列的5个元素可以消除所有的同色元素！", 
-				false, 0, MESSAGE_WINDOW_Z_ORDER);
+				false, 0, -60);
 			magicStepIndex = 1;
 			GameEngine.GetInstance().CoverCubesExceptPos(new int[] {
 				3, 1, 
@@ -1173,18 +1167,18 @@ public class MessageWindow : MonoBehaviour {
 			ShowImageTrainingBannerEx("匹配元素清除背面的泥层！", true, 0, 0, TRAING_IMAGE_MUD);
 			GameEngine.GetInstance().UnCoverAllCubes();
 		}
-		else if (UserManager.GetInstance().Stage == TRAING_IMAGE_SAND && !IsStageTrained(TRAING_IMAGE_SAND)) {
+		else if (UserManager.GetInstance().Stage == 13 && !IsStageTrained(13)) {
 			magicStepIndex = 1;
 			ShowTrainingBannerEx("匹配元素打败邪恶巫婆！", true, 0, 0);
 			GameEngine.GetInstance().UnCoverAllCubes();
 			
-			SetStageTrained(TRAING_IMAGE_SAND);
+			SetStageTrained(13);
 		}
-		else if (UserManager.GetInstance().Stage == TRAING_IMAGE_DIAMOND && !IsStageTrained(TRAING_IMAGE_DIAMOND)) {
+		else if (UserManager.GetInstance().Stage == 30 && !IsStageTrained(30)) {
 			ShowImageTrainingBannerEx("把铃铛带到最下面一行就可以收集起来啦！", true, 0, 0, TRAING_IMAGE_KEY);
 			GameEngine.GetInstance().UnCoverAllCubes();
 		}
-		else if (UserManager.GetInstance().Stage == TRAING_IMAGE_UFO && !IsStageTrained(TRAING_IMAGE_UFO)) {
+		else if (UserManager.GetInstance().Stage == 35 && !IsStageTrained(35)) {
 			ShowImageTrainingBannerEx("匹配可以清除面具！", true, 0, 0, TRAING_IMAGE_MUSK);
 			GameEngine.GetInstance().UnCoverAllCubes();
 		}
@@ -1232,9 +1226,8 @@ public class MessageWindow : MonoBehaviour {
 			SetStageTrained(121);
 		}
 		else if (UserManager.GetInstance().Stage == 144 && !IsStageTrained(144)) {
-			// MESSAGE_WINOW_Z_BASE is passed as the X coordinate here, so the banner starts 40
-			// units left of center.
-			ShowTrainingBanner("绿色的炸弹可以和绿色的元素匹配！", false, MESSAGE_WINOW_Z_BASE, 260);
+			// The banner starts 40 units left of center.
+			ShowTrainingBanner("绿色的炸弹可以和绿色的元素匹配！", false, -40, 260);
 			magicStepIndex = 1;
 			GameEngine.GetInstance().CoverCubesExceptPos(new int[] {
 				6, 3,
@@ -1249,7 +1242,7 @@ public class MessageWindow : MonoBehaviour {
 			SetStageTrained(144);
 		}
 		else if (UserManager.GetInstance().Stage == 160 && !IsStageTrained(160)) {
-			ShowTrainingBanner("小伙伴被泥层困住了，匹配来使这个泥层的数字减少为0！", false, MESSAGE_WINOW_Z_BASE, 105);
+			ShowTrainingBanner("小伙伴被泥层困住了，匹配来使这个泥层的数字减少为0！", false, -40, 105);
 			magicStepIndex = 1;
 			GameEngine.GetInstance().CoverCubesExceptPos(new int[] {
 				4, 3,
@@ -1264,7 +1257,7 @@ public class MessageWindow : MonoBehaviour {
 			SetStageTrained(160);
 		}
 		else if (UserManager.GetInstance().Stage == 161 && !IsStageTrained(161)) {
-			ShowTrainingBanner("橙色的炸弹可以和橙色的元素匹配！", false, MESSAGE_WINOW_Z_BASE, 100);
+			ShowTrainingBanner("橙色的炸弹可以和橙色的元素匹配！", false, -40, 100);
 			magicStepIndex = 1;
 			GameEngine.GetInstance().CoverCubesExceptPos(new int[] {
 				4, 3,
@@ -1279,7 +1272,7 @@ public class MessageWindow : MonoBehaviour {
 			SetStageTrained(161);
 		}
 		else if (UserManager.GetInstance().Stage == 181 && !IsStageTrained(181)) {
-			ShowTrainingBanner("蓝色的炸弹可以和蓝色的元素匹配！", false, MESSAGE_WINOW_Z_BASE, 100);
+			ShowTrainingBanner("蓝色的炸弹可以和蓝色的元素匹配！", false, -40, 100);
 			magicStepIndex = 1;
 			GameEngine.GetInstance().CoverCubesExceptPos(new int[] {
 				4, 3,
@@ -1294,7 +1287,7 @@ public class MessageWindow : MonoBehaviour {
 			SetStageTrained(181);
 		}
 		else if (UserManager.GetInstance().Stage == 190 && !IsStageTrained(190)) {
-			ShowTrainingBanner("小伙伴被泥层困住了，匹配来使这个泥层的数字减少为0！", false, MESSAGE_WINOW_Z_BASE, 25);
+			ShowTrainingBanner("小伙伴被泥层困住了，匹配来使这个泥层的数字减少为0！", false, -40, 25);
 			magicStepIndex = 1;
 			GameEngine.GetInstance().CoverCubesExceptPos(new int[] {
 				3, 3,
@@ -1309,7 +1302,7 @@ public class MessageWindow : MonoBehaviour {
 			SetStageTrained(190);
 		}
 		else if (UserManager.GetInstance().Stage == 211 && !IsStageTrained(211)) {
-			ShowTrainingBanner("匹配可以清除背面的沙层！", false, MESSAGE_WINOW_Z_BASE, -220);
+			ShowTrainingBanner("匹配可以清除背面的沙层！", false, -40, -220);
 			magicStepIndex = 1;
 			GameEngine.GetInstance().CoverCubesExceptPos(new int[] {
 				0, 3,
@@ -1324,7 +1317,7 @@ public class MessageWindow : MonoBehaviour {
 			SetStageTrained(211);
 		}
 		else if (UserManager.GetInstance().Stage == 251 && !IsStageTrained(251)) {
-			ShowTrainingBanner("旁边匹配可以使蜂蜜罐产生蜂蜜！", false, MESSAGE_WINOW_Z_BASE, 260);
+			ShowTrainingBanner("旁边匹配可以使蜂蜜罐产生蜂蜜！", false, -40, 260);
 			magicStepIndex = 1;
 			GameEngine.GetInstance().CoverCubesExceptPos(new int[] {
 				6, 3,
@@ -1358,7 +1351,7 @@ public class MessageWindow : MonoBehaviour {
 			// Stage mode 13 shows the boss goal and every other mode shows the gather goal. The
 			// label switch below sets text only for modes 3 and 13, so any other mode keeps the
 			// prefab's own label text.
-			if (StageManager.GetInstance().StageMode == 13) {
+			if (StageManager.GetInstance().StageMode == StageManager.STAGE_MODE_BOSS) {
 				targetGatherObj.ShowBoss();
 			}
 			else {
@@ -1367,7 +1360,7 @@ public class MessageWindow : MonoBehaviour {
 			
 			UILabel _messageLabel = _stageTargetBanner.transform.Find("Label").GetComponent(typeof(UILabel)) as UILabel;
 			switch (StageManager.GetInstance().StageMode) {
-				case 3:
+				case StageManager.STAGE_MODE_GATHER:
 					_messageLabel.text = "Gather required charm items";
                     // The move count is appended only when it is positive; a stage with no move
                     // limit, or zero moves, shows the goal line alone.
@@ -1375,7 +1368,7 @@ public class MessageWindow : MonoBehaviour {
                         _messageLabel.text += "\nYou have " + StageManager.GetInstance().StageMoves +" moves";
                     }
 					break;	
-				case 13:
+				case StageManager.STAGE_MODE_BOSS:
 					_messageLabel.text = "Beat the gummy boss!";
 					break;
 			}
@@ -1420,11 +1413,11 @@ public class MessageWindow : MonoBehaviour {
 			}
 		}
 		if (_splashTimeBanner) {
-			_splashTimeTannerIndex ++;
+			_splashTimeBannerIndex ++;
 			// The same frame count as the stage banner, with a fixed limit of 60. The flag is
 			// cleared before the close call for the same reason: the close tween must start only
 			// once.
-			if (_splashTimeTannerIndex > 60) {
+			if (_splashTimeBannerIndex > 60) {
 				_splashTimeBanner = false;
 				CloseSplashTimeBanner();
 			}
@@ -2548,14 +2541,14 @@ public class MessageWindow : MonoBehaviour {
 		_firstPurchaseFlashWindow.transform.parent = transform;
 		_firstPurchaseFlashWindow.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 		_firstPurchaseFlashWindow.transform.localPosition = 
-			new Vector3(0.0f, 1136.0f, MESSAGE_WINDOW_Z_ORDER_FIRST_PURCHASE_SLASH);
+			new Vector3(0.0f, 1136.0f, MESSAGE_WINDOW_Z_ORDER_FIRST_PURCHASE_SPLASH);
 		
 		MusicManager.GetInstance().PlaySE(46, 100, 4);
-		iTween.MoveTo(_firstPurchaseFlashWindow, iTween.Hash("position", new Vector3(0, -boundValue, MESSAGE_WINDOW_Z_ORDER_FIRST_PURCHASE_SLASH), "time", tweenTime, "islocal", true, "onComplete", "OnFirstPurchaseSplashWindowInComplete1", "onCompleteTarget", gameObject));
+		iTween.MoveTo(_firstPurchaseFlashWindow, iTween.Hash("position", new Vector3(0, -boundValue, MESSAGE_WINDOW_Z_ORDER_FIRST_PURCHASE_SPLASH), "time", tweenTime, "islocal", true, "onComplete", "OnFirstPurchaseSplashWindowInComplete1", "onCompleteTarget", gameObject));
 	}
 	
 	private void OnFirstPurchaseSplashWindowInComplete1() {
-		iTween.MoveTo(_firstPurchaseFlashWindow, iTween.Hash("position", new Vector3(0, 0, MESSAGE_WINDOW_Z_ORDER_FIRST_PURCHASE_SLASH), "time", tweenTime, "islocal", true, "onComplete", "OnFirstPurchaseSplashWindowInComplete2", "onCompleteTarget", gameObject));
+		iTween.MoveTo(_firstPurchaseFlashWindow, iTween.Hash("position", new Vector3(0, 0, MESSAGE_WINDOW_Z_ORDER_FIRST_PURCHASE_SPLASH), "time", tweenTime, "islocal", true, "onComplete", "OnFirstPurchaseSplashWindowInComplete2", "onCompleteTarget", gameObject));
 	}	
 	
 	private void OnFirstPurchaseSplashWindowInComplete2() {
@@ -2590,17 +2583,17 @@ public class MessageWindow : MonoBehaviour {
 		_christmasPurchaseFlashWindow.transform.parent = transform;
 		_christmasPurchaseFlashWindow.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 		_christmasPurchaseFlashWindow.transform.localPosition = 
-			new Vector3(0.0f, 1136.0f, MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_PURCHASE_SLASH);
+			new Vector3(0.0f, 1136.0f, MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_PURCHASE_SPLASH);
 		
 		UILabel _amountLabel = _christmasPurchaseFlashWindow.transform.Find("AmtLabel").GetComponent(typeof(UILabel)) as UILabel;
 		_amountLabel.text = "+" + amt.ToString ();
 		
 		MusicManager.GetInstance().PlaySE(46, 100, 4);
-		iTween.MoveTo(_christmasPurchaseFlashWindow, iTween.Hash("position", new Vector3(0, -boundValue, MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_PURCHASE_SLASH), "time", tweenTime, "islocal", true, "onComplete", "OnChristmasPurchaseSplashWindowInComplete1", "onCompleteTarget", gameObject));
+		iTween.MoveTo(_christmasPurchaseFlashWindow, iTween.Hash("position", new Vector3(0, -boundValue, MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_PURCHASE_SPLASH), "time", tweenTime, "islocal", true, "onComplete", "OnChristmasPurchaseSplashWindowInComplete1", "onCompleteTarget", gameObject));
 	}
 	
 	private void OnChristmasPurchaseSplashWindowInComplete1() {
-		iTween.MoveTo(_christmasPurchaseFlashWindow, iTween.Hash("position", new Vector3(0, 0, MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_PURCHASE_SLASH), "time", tweenTime, "islocal", true, "onComplete", "OnChristmasPurchaseSplashWindowInComplete2", "onCompleteTarget", gameObject));
+		iTween.MoveTo(_christmasPurchaseFlashWindow, iTween.Hash("position", new Vector3(0, 0, MESSAGE_WINDOW_Z_ORDER_CHRISTMAS_PURCHASE_SPLASH), "time", tweenTime, "islocal", true, "onComplete", "OnChristmasPurchaseSplashWindowInComplete2", "onCompleteTarget", gameObject));
 	}	
 	
 	private void OnChristmasPurchaseSplashWindowInComplete2() {
