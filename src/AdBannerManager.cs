@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine;
-using System.Collections;
 using System;
 
 public class AdBannerManager : MonoBehaviour
@@ -46,9 +44,9 @@ public class AdBannerManager : MonoBehaviour
 
 	public const int DEFINE_BANNER_HEIGHT = 85;
 
-	private int _interstitialTimeGap = 10;
+	private int _interstitialTimeGap = INTERSTITIAL_TIME_GAP;
 	
-	private int _interstitialLevelStart = 3;
+	private int _interstitialLevelStart = INTERSTITIAL_LEVEL_START;
 	
 	private const int INTERSTITIAL_TYPE_BAIDU = 1;
 	private const int INTERSTITIAL_TYPE_YOUMI = 2;
@@ -114,14 +112,14 @@ public class AdBannerManager : MonoBehaviour
 		PlayerPrefs.Save();	
 		
 		string interstitialTimeConfigURL = "https://www.adconfig.example/AdsConfig/timeControl/InterstitialTimeConfig.php?game=FairyQuest-huawei&platform=Google";
-		WWW wwwDataInterstitial = new WWW(interstitialTimeConfigURL);
-		yield return wwwDataInterstitial;
-		if (wwwDataInterstitial.error != null)
+		WWW wwwDataInterstitialTime = new WWW(interstitialTimeConfigURL);
+		yield return wwwDataInterstitialTime;
+		if (wwwDataInterstitialTime.error != null)
 		{
 		}
 		else
 		{
-			string str = wwwDataInterstitial.text.Trim();
+			string str = wwwDataInterstitialTime.text.Trim();
 			Debug.Log(MY_AD_LOG+"  !!!!!!!! www get interstitial time="+str);
 			int intValue = _interstitialTimeGap;
 			bool parsed = int.TryParse(str, out intValue);
@@ -135,14 +133,14 @@ public class AdBannerManager : MonoBehaviour
 		}
 		
 		string interstitialLevelConfigURL = "https://adconfig.example/AdsConfig/timeControl/InterstitialLevelConfig.php?game=FairyQuest-huawei&platform=Google";
-		WWW wwwDataInterstitial1 = new WWW(interstitialLevelConfigURL);
-		yield return wwwDataInterstitial1;
-		if (wwwDataInterstitial1.error != null)
+		WWW wwwDataInterstitialLevel = new WWW(interstitialLevelConfigURL);
+		yield return wwwDataInterstitialLevel;
+		if (wwwDataInterstitialLevel.error != null)
 		{
 		}
 		else
 		{
-			string str = wwwDataInterstitial1.text.Trim();
+			string str = wwwDataInterstitialLevel.text.Trim();
 			Debug.Log(MY_AD_LOG+"  !!!!!!!! www get interstitial level="+str);
 			int intValue = _interstitialLevelStart;
 			bool parsed = int.TryParse(str, out intValue);
@@ -299,9 +297,7 @@ public class AdBannerManager : MonoBehaviour
 			return true;
 		}
 
-		int adDisabled = 0;
-		adDisabled = PlayerPrefs.GetInt(RECORD_NAME, DEFAULT_DISABLE_AD_FLAG);
-		return (adDisabled == 1);			
+		return PlayerPrefs.GetInt(RECORD_NAME, DEFAULT_DISABLE_AD_FLAG) == 1;			
 	}
 
 	/// <summary>
@@ -416,11 +412,11 @@ public class AdBannerManager : MonoBehaviour
 			{
 				switch (localType)
 				{
-					case 1:	//baidu
+					case ADS_TYPE_BAIDU:	//baidu
 						break;
-					case 2:	//youmi
+					case ADS_TYPE_YOUMI:	//youmi
 						break;
-					case 3:	//qqads
+					case ADS_TYPE_QQ:	//qqads
 						if (IsServerQQAds() && qqInterstitialLoaded)
 						{
 							Debug.Log(MY_AD_LOG+"  ShowInterstitialAD  enter  Displayed QQ ads ==== ");
