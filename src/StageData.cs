@@ -88,9 +88,6 @@ public partial class StageData {
 		case 151:
 			_dataVolution = stage151VolutionData;
 			break;
-		// Some stages override more than one layer. Here both the colour mask and the border grid
-		// are replaced, while arrows, rotators, sand, mud, bubbles and chains stay at their
-		// defaults.
 		case 152:
 			_dataVolution = stage152VolutionData;
 			break;
@@ -225,8 +222,8 @@ public partial class StageData {
 			_dataSand = stage239SandData;
 			break;
 		case 242:
-			// This case replaces three layers at once: sand, border and rotator. The others keep
-			// their defaults.
+			// This case replaces two layers at once: arrow and border. The others keep their
+			// defaults.
 			_dataArrow = stage242ArrowData;
 			_dataBorder = stage242BorderData;
 			break;
