@@ -8,13 +8,12 @@ using UnityEngine;
 /// from standard input, and prints what the game's scripts did.
 ///
 /// Options: --screen WIDTHxHEIGHT (default 1080x1920), --stage N (the stage to play, default 1),
-/// --mode N (the stage's mode, default 3, gather; 13 is a boss stage), --highest-stage N (writes the
-/// HighestStage record first).
+/// --mode N (the stage's mode, default 3, gather; 13 is a boss stage), --moves N (the stage's moves,
+/// default 30), --highest-stage N (writes the HighestStage record first).
 /// Input, one a line: `press X Y` (touch the cube of row X, column Y), `drag DX DY` (move the touch
 /// by DX, DY screen pixels from the press), `release`, `send OBJECT METHOD [ARGS]` (a button press:
 /// calls the public method on the named object's scripts with int, bool or string arguments, `null`
-/// for a null one),
-/// `wait SECONDS`. Frames run after each line.
+/// for a null one), `wait SECONDS`. Frames run after each line.
 /// </summary>
 public static class Program
 {

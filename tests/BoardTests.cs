@@ -51,11 +51,6 @@ public class BoardTests : SceneTest
         engine.GetCubeScriptWithTarget(x, y).DestroyMeNormal(0);
     }
 
-    T Field<T>(string name)
-    {
-        return (T)typeof(GameEngine).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(engine);
-    }
-
     void MatchOnShiftOfRow4()
     {
         Put(3, 4, 1);
