@@ -125,8 +125,6 @@ public class MessageWindow : MonoBehaviour {
 	/// warnings sit above -56 banners. Several windows share a depth, and their order among
 	/// themselves is then not defined here.
 	/// </summary>
-	private const int MESSAGE_WINOW_Z_BASE = -40;
-	
 	private const int MESSAGE_WINDOW_Z_ORDER_BOOST_PURCHASE = -58;
 	private const int MESSAGE_WINDOW_Z_ORDER = -60;	
 	private const int MESSAGE_WINDOW_Z_SETTING_WINDOW = -80;
